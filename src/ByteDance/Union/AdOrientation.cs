@@ -1,0 +1,9 @@
+using UnityEngine;
+namespace ByteDance.Union
+{
+	public enum AdOrientation
+	{
+		Vertical,
+		Horizontal
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using UnityEngine;
+namespace ByteDance.Union
+{
+	public interface IDrawFeedAdListener
+	{
+		void OnError(int code, string message);
+
+		void OnDrawFeedAdLoad(IList<DrawFeedAd> ads);
+	}
+}

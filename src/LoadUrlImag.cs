@@ -1,0 +1,149 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Networking;
+
+
+/// <summary>
+/// Instance is the most recently awakened loader.
+/// </summary>
+public class LoadUrlImag:MonoBehaviour
+{
+    public static LoadUrlImag Instance;
+    private void Awake() 
+    {
+        Instance = this;
+    }
+
+    // Use this for initialization
+    void Start () {
+       
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+    public class LoadModel
+    {
+        public int urlHash;
+        public Sprite sprite;
+        public CallBack mCallBack;
+    }
+
+    public Dictionary<int, LoadModel> modelDIc = new Dictionary<int, LoadModel>();
+
+    public delegate void CallBack(Sprite sprite);
+    /// <summary>
+    /// Key is url.GetHashCode() and also names the PNG file, so the memory cache and the disk cache
+    /// share one key. On a memory hit the callback runs at once; otherwise it runs later, and only
+    /// on success.
+    /// </summary>
+    public void LoadRes(string url, CallBack callback)
+    {
+        //url的hashcode,也就是下次加载的模型Key
+        var tmpHash = url.GetHashCode();
+        //是否已经加载过
+        if (modelDIc.ContainsKey(tmpHash))
+        {
+            Debug.Log("字典里有，从字典取");
+            LoadModel tmpModel;
+            modelDIc.TryGetValue(tmpHash, out tmpModel);
+            callback(tmpModel.sprite);
+        }
+        else
+        {
+            Debug.Log("字典里无，创建");
+            var tmpLoadModel = new LoadModel();
+            tmpLoadModel.urlHash = tmpHash;
+            tmpLoadModel.mCallBack = callback;
+
+            // Example: a hash of -12345 gives persistentDataPath + "/-12345.png".
+            string pngName = Application.persistentDataPath + "/" + tmpHash + ".png";
+            Debug.Log("pngName = " + pngName);
+            //去本地取
+            if (!File.Exists(pngName))
+            {
+                Debug.Log("无缓存，取网络");
+                StartCoroutine(DownSprite(url, tmpHash, tmpLoadModel));
+            }
+            else
+            {
+                Debug.Log("有缓存，取本地 ");
+                StartCoroutine(DownSpriteLocal(pngName, tmpHash, tmpLoadModel));
+            }
+        }
+    }
+
+    IEnumerator DownSpriteLocal(string mUrl, int pngNameHash, LoadModel model)
+    {
+        UnityWebRequest wr = new UnityWebRequest("file:///" + mUrl);
+        DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
+        wr.downloadHandler = texD1;
+        yield return wr.SendWebRequest();
+        int width = 32;
+        int height = 32;
+        if (!wr.isNetworkError)
+        {
+            Texture2D tex = new Texture2D(width, height);
+            tex = texD1.texture;
+            Debug.Log("tex =  " + tex.GetInstanceID());
+            var ssprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            model.sprite = ssprite;
+            // Two loads of one URL started before either finishes both get here, and Add would
+            // throw on the second.
+            if (!modelDIc.ContainsKey(pngNameHash))
+            {
+                modelDIc.Add(pngNameHash, model);
+            }
+            if (model.mCallBack != null)
+            {
+                model.mCallBack(ssprite);
+            }
+
+        }
+        else
+        {
+            Debug.Log("wr.isNetworkError =  " + wr.error);
+        }
+    }
+    /// <summary>
+    /// Writes the PNG to disk before the sprite is made, so the next run finds the file. On network
+    /// error there is no file and no callback.
+    /// </summary>
+    IEnumerator DownSprite(string mUrl, int pngNameHash, LoadModel model)
+    {
+        UnityWebRequest wr = new UnityWebRequest(mUrl);
+        DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
+        wr.downloadHandler = texD1;
+        yield return wr.SendWebRequest();
+        int width = 32;
+        int height = 32;
+        if (!wr.isNetworkError)
+        {
+            Texture2D tex = new Texture2D(width, height);
+            tex = texD1.texture;
+
+
+            //缓存
+            byte[] bytes = tex.EncodeToPNG();
+            File.WriteAllBytes(Application.persistentDataPath + "/" + pngNameHash + ".png", bytes);
+
+
+            var ssprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+
+            model.sprite = ssprite;
+            if (!modelDIc.ContainsKey(pngNameHash))
+            {
+                modelDIc.Add(pngNameHash, model);
+            }
+            if (model.mCallBack != null)
+            {
+                model.mCallBack(ssprite);
+            }
+        }
+    }
+
+}

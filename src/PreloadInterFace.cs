@@ -1,0 +1,9 @@
+public interface PreloadInterFace
+{
+    bool IsReady
+    {
+        get;
+    }
+
+    void StartLoad();
+}
