@@ -114,7 +114,7 @@ public class WindowManager : MonoBehaviour, PreloadInterFace
         });
         while (true)
         {
-            ResLoading.instance.fSetLoadPro(loadedResCount / maxResCount, string.Format("正在加载资源...{0:P0}", ((float)loadedResCount / maxResCount)));
+            ResLoading.instance.fSetLoadPro((float)loadedResCount / maxResCount, string.Format("正在加载资源...{0:P0}", ((float)loadedResCount / maxResCount)));
             if (m_self.IsReady)
                 break;
             yield return null;

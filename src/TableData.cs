@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// 配置表一行数据的基类
+/// </summary>
+[Serializable]
+public class TableData
+{
+}
