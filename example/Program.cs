@@ -5,6 +5,8 @@
 // Usage: dotnet run --project example -- [package|updatable] [cdn folder or URL] [app version] [--press name]...
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,14 +22,21 @@ public static class Program
             else positional.Add(args[i]);
         }
         bool updatable = positional.Count > 0 && positional[0] == "updatable";
-        if (positional.Count > 1) EngineHost.UrlRedirects[LoadingScene.CdnPrefix] = positional[1].TrimEnd('/') + "/";
+        if (positional.Count > 1)
+        {
+            string cdn = positional[1].Contains("://") ? positional[1] : Path.GetFullPath(positional[1]);
+            EngineHost.UrlRedirects[LoadingScene.CdnPrefix] = cdn.TrimEnd('/') + "/";
+        }
         if (positional.Count > 2) EngineHost.AppVersion = positional[2];
 
         LoadingScene scene = LoadingScene.Build(updatable);
 
+        // At most a minute of game time, stepped at 60 frames a second.
         string shown = "";
-        bool opened = EngineHost.StepUntil(() =>
+        for (int frame = 0; frame < 3600 && !scene.Done; frame++)
         {
+            EngineHost.Step();
+            Thread.Sleep(1);
             string now = scene.Describe();
             if (now != shown) Console.WriteLine(">> " + (shown = now));
             foreach (Button button in scene.Loading.GetComponentsInChildren<Button>())
@@ -38,10 +47,9 @@ public static class Program
                     button.onClick.Invoke();
                 }
             }
-            return scene.Done;
-        }, 60f);
+        }
 
-        if (!opened)
+        if (!scene.Done)
         {
             Console.WriteLine(">> stopped at: " + shown);
             return updatable ? 0 : 1;
