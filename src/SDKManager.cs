@@ -47,7 +47,6 @@ public class SDKManager : MonoBehaviour
             }
             slider.value = 1;
             label.text = "100%";
-            Directory.CreateDirectory(Application.persistentDataPath);
             string apkPath = Application.persistentDataPath + "/game_" + version + ".apk";
             File.WriteAllBytes(apkPath, www.downloadHandler.data);
             AndroidJavaClass unionAndroid = new AndroidJavaClass("com.bytedance.android.UnionApplication");

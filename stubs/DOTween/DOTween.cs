@@ -1,6 +1,4 @@
-// Stand-in for DOTween's core (the DOTween class, Tween, Tweener, Sequence and the settings chained on a tween):
-// DOTween is served by no registry. Tweens advance on EngineHost's frames; a tween starts on the first frame
-// after the one it was made in and reads its start value then.
+// Stand-in for DOTween's core (tweens, sequences, settings): served by no registry.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +16,7 @@ namespace DG.Tweening
         Incremental
     }
 
+    // Tweens advance on EngineHost's frames from the frame after the one they were made in.
     public static class DOTween
     {
         internal static readonly List<Tween> s_Tweens = new List<Tween>();
@@ -25,11 +24,7 @@ namespace DG.Tweening
         static DOTween()
         {
             EngineHost.FrameUpdated += Update;
-            EngineHost.SceneCleared += () =>
-            {
-                foreach (Tween t in s_Tweens) t.m_Killed = true;
-                s_Tweens.Clear();
-            };
+            EngineHost.SceneCleared += s_Tweens.Clear;
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -46,27 +41,11 @@ namespace DG.Tweening
             return new Sequence();
         }
 
-        // Kills the tweens of a target (and the sequences holding one); completes them first when asked.
-        internal static int Kill(object target, bool complete)
-        {
-            List<Tween> found = s_Tweens.FindAll(t => t.HasTarget(target));
-            foreach (Tween t in found) Remove(t);
-            if (!complete) return found.Count;
-            foreach (Tween t in found)
-            {
-                if (t.TargetDestroyed()) continue;
-                t.Complete();
-                if (t.m_Loops >= 0) Fire(t.m_OnComplete);
-            }
-            return found.Count;
-        }
-
         internal static void Fire(TweenCallback callback)
         {
-            if (callback == null) return;
             try
             {
-                callback();
+                if (callback != null) callback();
             }
             catch (Exception e)
             {
@@ -74,36 +53,22 @@ namespace DG.Tweening
             }
         }
 
-        private static void Remove(Tween t)
-        {
-            s_Tweens.Remove(t);
-            t.m_Killed = true;
-        }
-
         private static void Update(float dt)
         {
             foreach (Tween t in s_Tweens.ToArray())
             {
-                if (t.m_Killed || t.m_CreatedFrame == Time.frameCount) continue;
-                if (t.TargetDestroyed())
-                {
-                    Remove(t);
-                    continue;
-                }
-                float left;
+                // Skips the tweens killed meanwhile and those made this frame.
+                if (!s_Tweens.Contains(t) || t.m_CreatedFrame == Time.frameCount) continue;
                 try
                 {
-                    left = t.Advance(dt);
+                    if (t.TargetDestroyed()) s_Tweens.Remove(t);
+                    else if (t.Advance(dt) >= 0 && s_Tweens.Remove(t)) Fire(t.m_OnComplete);
                 }
                 catch (Exception e)
                 {
                     Debug.LogException(e);
-                    Remove(t);
-                    continue;
+                    s_Tweens.Remove(t);
                 }
-                if (left < 0 || t.m_Killed) continue;
-                Remove(t);
-                Fire(t.m_OnComplete);
             }
         }
     }
@@ -112,25 +77,31 @@ namespace DG.Tweening
     {
         internal int m_Loops = 1;
         internal LoopType m_LoopType;
-        internal Ease m_Ease = Ease.OutQuad;
+        internal Ease m_Ease;
         internal TweenCallback m_OnComplete;
         internal readonly int m_CreatedFrame = Time.frameCount;
-        internal bool m_Killed;
 
         internal Tween()
         {
             DOTween.s_Tweens.Add(this);
         }
 
-        // Moves the tween on by dt; returns the time left over once it has ended, or -1 while it runs.
+        // Advances by dt; returns the time left over once it has ended, or -1 while it runs.
         internal abstract float Advance(float dt);
 
-        // Jumps to the end values (the OnComplete of inner tweens fire; the tween's own is the caller's).
+        // Jumps to the end values (inner tweens call their OnComplete).
         internal abstract void Complete();
 
         internal abstract bool HasTarget(object target);
 
         internal abstract bool TargetDestroyed();
+
+        // Completes the tween and, unless it loops forever, calls its OnComplete.
+        internal void Finish()
+        {
+            Complete();
+            if (m_Loops >= 0) DOTween.Fire(m_OnComplete);
+        }
     }
 
     public class Tweener : Tween
@@ -138,8 +109,7 @@ namespace DG.Tweening
         private const double Epsilon = 1e-5;
         private readonly object m_Target;
         private readonly float m_Duration;
-        // Reads the start value and returns the setter for a progress p (0 = start, 1 = end, k + p in loop k
-        // of an Incremental loop).
+        // Reads the start value and returns the setter of a progress p (k + p in loop k if Incremental).
         private readonly Func<Action<float>> m_Setup;
         private Action<float> m_Apply;
         private double m_Elapsed;
@@ -154,7 +124,6 @@ namespace DG.Tweening
 
         internal override float Advance(float dt)
         {
-            if (m_Apply == null) m_Apply = m_Setup();
             m_Elapsed += dt;
             while (m_Elapsed >= m_Duration - Epsilon)
             {
@@ -176,7 +145,6 @@ namespace DG.Tweening
         // An endless tween ends its current loop.
         internal override void Complete()
         {
-            if (m_Apply == null) m_Apply = m_Setup();
             if (m_Loops > 0) m_Loop = m_Loops - 1;
             m_Elapsed = m_Duration;
             Render();
@@ -189,12 +157,12 @@ namespace DG.Tweening
 
         internal override bool TargetDestroyed()
         {
-            UnityEngine.Object o = m_Target as UnityEngine.Object;
-            return !ReferenceEquals(o, null) && o == null;
+            return m_Target is UnityEngine.Object o && o == null;
         }
 
         private void Render()
         {
+            if (m_Apply == null) m_Apply = m_Setup();
             float f = m_Duration > 0 ? Mathf.Clamp01((float)(m_Elapsed / m_Duration)) : 1f;
             if (m_LoopType == LoopType.Yoyo && m_Loop % 2 == 1) f = 1f - f;
             float p = EaseCurve.Evaluate(m_Ease, f);
@@ -208,10 +176,6 @@ namespace DG.Tweening
     {
         private readonly List<Tween> m_Tweens = new List<Tween>();
         private int m_Index;
-
-        internal Sequence()
-        {
-        }
 
         public Sequence Append(Tween t)
         {
@@ -236,12 +200,7 @@ namespace DG.Tweening
 
         internal override void Complete()
         {
-            while (m_Index < m_Tweens.Count)
-            {
-                Tween t = m_Tweens[m_Index++];
-                t.Complete();
-                if (t.m_Loops >= 0) DOTween.Fire(t.m_OnComplete);
-            }
+            while (m_Index < m_Tweens.Count) m_Tweens[m_Index++].Finish();
         }
 
         internal override bool HasTarget(object target)
@@ -258,12 +217,6 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         // -1 loops forever (OnComplete never fires).
-        public static T SetLoops<T>(this T t, int loops) where T : Tween
-        {
-            t.m_Loops = loops;
-            return t;
-        }
-
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
         {
             t.m_Loops = loops;

@@ -1,5 +1,4 @@
-// Stand-in for DOTween's shortcut extensions (Transform, RectTransform and UI Graphic tweens, DOKill): DOTween
-// is served by no registry. Each reads its start value when the tween first runs.
+// Stand-in for DOTween's shortcut extensions (Transform, RectTransform, Graphic, DOKill): served by no registry.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,68 +8,45 @@ namespace DG.Tweening
 {
     public enum PathType
     {
-        Linear,
-        CatmullRom
+        CatmullRom = 1
     }
 
-    // Only Ignore (position only) is used: the path never turns the target.
+    // The path never turns the target.
     public enum PathMode
     {
-        Ignore,
-        Full3D,
-        TopDown2D,
-        Sidescroller2D
+        Ignore
     }
 
     public static class ShortcutExtensions
     {
-        private const float ShakesPerSecond = 10f;
-
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Vector3 start = target.localScale;
-                return p => target.localScale = Vector3.LerpUnclamped(start, endValue, p);
-            });
+            return To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
         {
-            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
+            return target.DOScale(Vector3.one * endValue, duration);
         }
 
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Vector3 start = target.position;
-                return p => target.position = Vector3.LerpUnclamped(start, endValue, p);
-            });
+            return To(target, duration, () => target.position, v => target.position = v, endValue);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Vector3 start = target.localPosition;
-                return p => target.localPosition = Vector3.LerpUnclamped(start, endValue, p);
-            });
+            return To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         }
 
-        // Tweens the local Euler angles from the current ones toward endEulers (-360 turns a whole circle).
+        // Tweens the local Euler angles toward endEulers (-360 turns a whole circle).
         public static Tweener DOLocalRotate(this Transform target, Vector3 endEulers, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Vector3 start = target.localEulerAngles;
-                return p => target.localEulerAngles = Vector3.LerpUnclamped(start, endEulers, p);
-            });
+            return To(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endEulers);
         }
 
-        // From the current local position through the points, at an even pace along the chords.
-        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration,
-            PathType pathType, PathMode pathMode)
+        // A Catmull-Rom curve from the local position through the points, evenly paced along the chords.
+        public static Tweener DOLocalPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode)
         {
             return new Tweener(target, duration, () =>
             {
@@ -78,7 +54,19 @@ namespace DG.Tweening
                 points.Insert(0, target.localPosition);
                 float[] ends = new float[points.Count];
                 for (int i = 1; i < points.Count; i++) ends[i] = ends[i - 1] + Vector3.Distance(points[i - 1], points[i]);
-                return p => target.localPosition = PathPoint(points, ends, pathType, Mathf.Clamp01(p));
+                int last = points.Count - 1;
+                return p =>
+                {
+                    if (last == 0) return;
+                    float distance = Mathf.Clamp01(p) * ends[last];
+                    int i = 0;
+                    while (i < last - 1 && ends[i + 1] < distance) i++;
+                    float length = ends[i + 1] - ends[i];
+                    float u = length > 0 ? Mathf.Clamp01((distance - ends[i]) / length) : 1f;
+                    Vector3 p0 = points[Math.Max(i - 1, 0)], p1 = points[i], p2 = points[i + 1], p3 = points[Math.Min(i + 2, last)];
+                    target.localPosition = 0.5f * (2f * p1 + (p2 - p0) * u + (2f * p0 - 5f * p1 + 4f * p2 - p3) * (u * u)
+                        + (3f * p1 - p0 - 3f * p2 + p3) * (u * u * u));
+                };
             });
         }
 
@@ -90,28 +78,24 @@ namespace DG.Tweening
                 Vector3 start = target.localPosition;
                 return p =>
                 {
-                    Vector3 v = Vector3.LerpUnclamped(start, endValue, p);
-                    float f = p * numJumps;
-                    f -= Mathf.Floor(f);
-                    v.y += 4f * jumpPower * f * (1f - f);
-                    target.localPosition = v;
+                    float f = p * numJumps - Mathf.Floor(p * numJumps);
+                    target.localPosition = Vector3.LerpUnclamped(start, endValue, p) + Vector3.up * (4f * jumpPower * f * (1f - f));
                 };
             });
         }
 
-        // Random local rotation offsets within strength, fading out, back to the starting rotation at the end.
+        // Ten random offsets a second within strength, fading out, back to the start at the end.
         public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength)
         {
             return new Tweener(target, duration, () =>
             {
                 Quaternion start = target.localRotation;
-                int count = Math.Max(2, Mathf.RoundToInt(duration * ShakesPerSecond));
+                int count = Math.Max(2, Mathf.RoundToInt(duration * 10));
                 Vector3[] offsets = new Vector3[count + 1];
                 for (int i = 1; i < count; i++)
                 {
-                    float fade = 1f - (float)i / count;
                     offsets[i] = new Vector3(UnityEngine.Random.Range(-strength.x, strength.x), UnityEngine.Random.Range(-strength.y, strength.y),
-                        UnityEngine.Random.Range(-strength.z, strength.z)) * fade;
+                        UnityEngine.Random.Range(-strength.z, strength.z)) * (1f - (float)i / count);
                 }
                 return p =>
                 {
@@ -124,11 +108,7 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                Vector2 start = target.anchoredPosition;
-                return p => target.anchoredPosition = start + (endValue - start) * p;
-            });
+            return To(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue);
         }
 
         public static Tweener DOColor(this Graphic target, Color endValue, float duration)
@@ -141,26 +121,25 @@ namespace DG.Tweening
             });
         }
 
-        // Kills the tweens of this object (and the sequences holding one); with complete they first jump to
-        // their end values and call OnComplete.
+        // Kills the tweens of this object and the sequences holding one; complete ends them first.
         public static int DOKill(this Component target, bool complete = false)
         {
-            return DOTween.Kill(target, complete);
+            List<Tween> found = DOTween.s_Tweens.FindAll(t => t.HasTarget(target));
+            DOTween.s_Tweens.RemoveAll(found.Contains);
+            foreach (Tween t in found)
+            {
+                if (complete && t.m_Loops >= 0 && !t.TargetDestroyed()) t.Finish();
+            }
+            return found.Count;
         }
 
-        private static Vector3 PathPoint(List<Vector3> points, float[] ends, PathType pathType, float p)
+        private static Tweener To(Transform target, float duration, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue)
         {
-            int last = points.Count - 1;
-            float distance = p * ends[last];
-            int i = 0;
-            while (i < last - 1 && ends[i + 1] < distance) i++;
-            if (last == 0) return points[0];
-            float length = ends[i + 1] - ends[i];
-            float u = length > 0 ? Mathf.Clamp01((distance - ends[i]) / length) : 1f;
-            if (pathType == PathType.Linear) return Vector3.LerpUnclamped(points[i], points[i + 1], u);
-            Vector3 p0 = points[Math.Max(i - 1, 0)], p1 = points[i], p2 = points[i + 1], p3 = points[Math.Min(i + 2, last)];
-            return 0.5f * (2f * p1 + (p2 - p0) * u + (2f * p0 - 5f * p1 + 4f * p2 - p3) * (u * u)
-                + (3f * p1 - p0 - 3f * p2 + p3) * (u * u * u));
+            return new Tweener(target, duration, () =>
+            {
+                Vector3 start = getter();
+                return p => setter(Vector3.LerpUnclamped(start, endValue, p));
+            });
         }
     }
 }

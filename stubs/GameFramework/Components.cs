@@ -1,6 +1,4 @@
-// Stand-in for Unity Game Framework's runtime components (base, event, procedure, web request): Game
-// Framework is served by no registry. Work done on other threads comes back to the main thread through
-// Post and runs in the component's Update on a later frame.
+// Stand-in for Unity Game Framework's base, event, procedure and web-request components: served by no registry.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -18,7 +16,7 @@ namespace UnityGameFramework.Runtime
         protected static readonly HttpClient s_Http = new HttpClient();
         private readonly List<KeyValuePair<int, Action>> m_Posted = new List<KeyValuePair<int, Action>>();
 
-        // Runs the action in this component's Update on a frame after the current one; any thread may post.
+        // Runs the action in this component's Update on a later frame; any thread may post.
         protected void Post(Action action)
         {
             lock (m_Posted)
@@ -49,16 +47,15 @@ namespace UnityGameFramework.Runtime
             }
         }
 
-        // Hands an event from a worker's result to the handlers at once (called from a posted action).
+        // Hands the event to the EventComponent's handlers on a later frame.
         protected void Raise(GameEventArgs e)
         {
-            GetComponent<EventComponent>().FireNow(this, e);
+            Post(() => GetComponent<EventComponent>().FireNow(this, e));
         }
     }
 
     public sealed class BaseComponent : GameFrameworkComponent
     {
-        // The stand-in never runs inside the editor.
         public bool EditorResourceMode
         {
             get { return false; }
@@ -71,27 +68,18 @@ namespace UnityGameFramework.Runtime
 
         public void Subscribe(int id, EventHandler<GameEventArgs> handler)
         {
-            EventHandler<GameEventArgs> handlers;
-            m_Handlers.TryGetValue(id, out handlers);
-            m_Handlers[id] = handlers + handler;
+            m_Handlers[id] = m_Handlers.GetValueOrDefault(id) + handler;
         }
 
         public void Unsubscribe(int id, EventHandler<GameEventArgs> handler)
         {
-            EventHandler<GameEventArgs> handlers;
-            if (m_Handlers.TryGetValue(id, out handlers)) m_Handlers[id] = handlers - handler;
-        }
-
-        // Queued: the handlers run in this component's Update on the next frame.
-        public void Fire(object sender, GameEventArgs e)
-        {
-            Post(() => FireNow(sender, e));
+            m_Handlers[id] = m_Handlers.GetValueOrDefault(id) - handler;
         }
 
         public void FireNow(object sender, GameEventArgs e)
         {
-            EventHandler<GameEventArgs> handlers;
-            if (!m_Handlers.TryGetValue(e.Id, out handlers) || handlers == null) return;
+            EventHandler<GameEventArgs> handlers = m_Handlers.GetValueOrDefault(e.Id);
+            if (handlers == null) return;
             foreach (EventHandler<GameEventArgs> handler in handlers.GetInvocationList())
             {
                 try
@@ -110,14 +98,9 @@ namespace UnityGameFramework.Runtime
     {
         private Fsm<IProcedureManager> m_Fsm;
 
-        public ProcedureBase CurrentProcedure
-        {
-            get { return m_Fsm == null ? null : (ProcedureBase)m_Fsm.CurrentState; }
-        }
-
         public void Initialize(params ProcedureBase[] procedures)
         {
-            m_Fsm = new Fsm<IProcedureManager>(this, procedures);
+            m_Fsm = new Fsm<IProcedureManager>(procedures);
         }
 
         public void StartProcedure<T>() where T : ProcedureBase
@@ -127,40 +110,33 @@ namespace UnityGameFramework.Runtime
 
         protected override void Update()
         {
-            if (CurrentProcedure != null) CurrentProcedure.OnUpdate(m_Fsm, Time.deltaTime, Time.deltaTime);
+            if (m_Fsm != null && m_Fsm.CurrentState != null) m_Fsm.CurrentState.OnUpdate(m_Fsm, Time.deltaTime, Time.deltaTime);
         }
     }
 
     public sealed class WebRequestComponent : GameFrameworkComponent
     {
-        private int m_SerialId;
-
-        // Posts the form on a worker; WebRequestSuccess (2xx, with the reply bytes) or WebRequestFailure follows
-        // on a later frame.
-        public int AddWebRequest(string webRequestUri, WWWForm wwwForm, object userData)
+        // WebRequestSuccess (2xx, with the reply) or WebRequestFailure follows on a later frame.
+        public void AddWebRequest(string webRequestUri, WWWForm wwwForm, object userData)
         {
-            int serialId = ++m_SerialId;
             ByteArrayContent content = new ByteArrayContent(wwwForm.data);
             content.Headers.ContentType = MediaTypeHeaderValue.Parse(wwwForm.headers["Content-Type"]);
             Task.Run(async () =>
             {
-                GameEventArgs e;
                 try
                 {
                     using (HttpResponseMessage response = await s_Http.PostAsync(EngineHost.MapUrl(webRequestUri), content))
                     {
                         response.EnsureSuccessStatusCode();
                         byte[] bytes = await response.Content.ReadAsByteArrayAsync();
-                        e = new WebRequestSuccessEventArgs(bytes) { SerialId = serialId, WebRequestUri = webRequestUri, UserData = userData };
+                        Raise(new WebRequestSuccessEventArgs { UserData = userData, m_WebResponseBytes = bytes });
                     }
                 }
-                catch (Exception ex)
+                catch
                 {
-                    e = new WebRequestFailureEventArgs { SerialId = serialId, WebRequestUri = webRequestUri, ErrorMessage = ex.Message, UserData = userData };
+                    Raise(new WebRequestFailureEventArgs { UserData = userData });
                 }
-                Post(() => Raise(e));
             });
-            return serialId;
         }
     }
 }

@@ -1,47 +1,34 @@
-// Stand-in for Unity Game Framework's resource-update and web-request event args: Game Framework is served by
-// no registry.
+// Stand-in for Unity Game Framework's resource-update and web-request event args: served by no registry.
 using GameFramework.Event;
 
 namespace UnityGameFramework.Runtime
 {
-    public sealed class ResourceUpdateStartEventArgs : GameEventArgs
+    // Gives each event type T its own EventId.
+    public abstract class GameEventArgs<T> : GameEventArgs
     {
-        public static readonly int EventId = typeof(ResourceUpdateStartEventArgs).GetHashCode();
+        public static readonly int EventId = typeof(T).GetHashCode();
         public override int Id { get { return EventId; } }
+    }
+
+    public sealed class ResourceUpdateStartEventArgs : GameEventArgs<ResourceUpdateStartEventArgs>
+    {
         public string Name { get; set; }
-        public string DownloadPath { get; set; }
-        public string DownloadUri { get; set; }
+    }
+
+    public sealed class ResourceUpdateChangedEventArgs : GameEventArgs<ResourceUpdateChangedEventArgs>
+    {
+        public string Name { get; set; }
         public int CurrentLength { get; set; }
-        public int ZipLength { get; set; }
-        public int RetryCount { get; set; }
     }
 
-    public sealed class ResourceUpdateChangedEventArgs : GameEventArgs
+    public sealed class ResourceUpdateSuccessEventArgs : GameEventArgs<ResourceUpdateSuccessEventArgs>
     {
-        public static readonly int EventId = typeof(ResourceUpdateChangedEventArgs).GetHashCode();
-        public override int Id { get { return EventId; } }
         public string Name { get; set; }
-        public string DownloadPath { get; set; }
-        public string DownloadUri { get; set; }
-        public int CurrentLength { get; set; }
         public int ZipLength { get; set; }
     }
 
-    public sealed class ResourceUpdateSuccessEventArgs : GameEventArgs
+    public sealed class ResourceUpdateFailureEventArgs : GameEventArgs<ResourceUpdateFailureEventArgs>
     {
-        public static readonly int EventId = typeof(ResourceUpdateSuccessEventArgs).GetHashCode();
-        public override int Id { get { return EventId; } }
-        public string Name { get; set; }
-        public string DownloadPath { get; set; }
-        public string DownloadUri { get; set; }
-        public int Length { get; set; }
-        public int ZipLength { get; set; }
-    }
-
-    public sealed class ResourceUpdateFailureEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(ResourceUpdateFailureEventArgs).GetHashCode();
-        public override int Id { get { return EventId; } }
         public string Name { get; set; }
         public string DownloadUri { get; set; }
         public int RetryCount { get; set; }
@@ -49,19 +36,10 @@ namespace UnityGameFramework.Runtime
         public string ErrorMessage { get; set; }
     }
 
-    public sealed class WebRequestSuccessEventArgs : GameEventArgs
+    public sealed class WebRequestSuccessEventArgs : GameEventArgs<WebRequestSuccessEventArgs>
     {
-        public static readonly int EventId = typeof(WebRequestSuccessEventArgs).GetHashCode();
-        private readonly byte[] m_WebResponseBytes;
+        internal byte[] m_WebResponseBytes;
 
-        public WebRequestSuccessEventArgs(byte[] webResponseBytes)
-        {
-            m_WebResponseBytes = webResponseBytes;
-        }
-
-        public override int Id { get { return EventId; } }
-        public int SerialId { get; set; }
-        public string WebRequestUri { get; set; }
         public object UserData { get; set; }
 
         public byte[] GetWebResponseBytes()
@@ -70,13 +48,8 @@ namespace UnityGameFramework.Runtime
         }
     }
 
-    public sealed class WebRequestFailureEventArgs : GameEventArgs
+    public sealed class WebRequestFailureEventArgs : GameEventArgs<WebRequestFailureEventArgs>
     {
-        public static readonly int EventId = typeof(WebRequestFailureEventArgs).GetHashCode();
-        public override int Id { get { return EventId; } }
-        public int SerialId { get; set; }
-        public string WebRequestUri { get; set; }
-        public string ErrorMessage { get; set; }
         public object UserData { get; set; }
     }
 }

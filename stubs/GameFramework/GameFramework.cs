@@ -1,5 +1,4 @@
-// Stand-in for Game Framework's core types (exception, event args base, FSM, procedure base, resource
-// callbacks and enums): Game Framework is served by no registry.
+// Stand-in for Game Framework's core types (exception, events, FSM, procedures, resources): served by no registry.
 using System;
 using System.Collections.Generic;
 
@@ -25,17 +24,11 @@ namespace GameFramework.Fsm
 {
     public interface IFsm<T> where T : class
     {
-        T Owner { get; }
-        FsmState<T> CurrentState { get; }
         void ChangeState<TState>() where TState : FsmState<T>;
     }
 
     public abstract class FsmState<T> where T : class
     {
-        protected internal virtual void OnInit(IFsm<T> fsm)
-        {
-        }
-
         protected internal virtual void OnEnter(IFsm<T> fsm)
         {
         }
@@ -45,10 +38,6 @@ namespace GameFramework.Fsm
         }
 
         protected internal virtual void OnLeave(IFsm<T> fsm, bool isShutdown)
-        {
-        }
-
-        protected internal virtual void OnDestroy(IFsm<T> fsm)
         {
         }
 
@@ -63,38 +52,23 @@ namespace GameFramework.Fsm
     {
         private readonly Dictionary<Type, FsmState<T>> m_States = new Dictionary<Type, FsmState<T>>();
 
-        public Fsm(T owner, FsmState<T>[] states)
+        public Fsm(FsmState<T>[] states)
         {
-            Owner = owner;
-            foreach (FsmState<T> state in states)
-            {
-                m_States[state.GetType()] = state;
-                state.OnInit(this);
-            }
+            foreach (FsmState<T> state in states) m_States[state.GetType()] = state;
         }
 
-        public T Owner { get; private set; }
         public FsmState<T> CurrentState { get; private set; }
 
         public void Start(Type stateType)
         {
-            CurrentState = Find(stateType);
+            CurrentState = m_States[stateType];
             CurrentState.OnEnter(this);
         }
 
         public void ChangeState<TState>() where TState : FsmState<T>
         {
-            FsmState<T> next = Find(typeof(TState));
             CurrentState.OnLeave(this, false);
-            CurrentState = next;
-            next.OnEnter(this);
-        }
-
-        private FsmState<T> Find(Type stateType)
-        {
-            FsmState<T> state;
-            if (!m_States.TryGetValue(stateType, out state)) throw new GameFrameworkException("FSM has no state " + stateType.FullName);
-            return state;
+            Start(typeof(TState));
         }
     }
 }
@@ -114,20 +88,15 @@ namespace GameFramework.Resource
 {
     public enum ResourceMode
     {
-        Unspecified = 0,
+        Unspecified,
         Package,
-        Updatable,
-        UpdatableWhilePlaying
+        Updatable
     }
 
     public enum LoadResourceStatus
     {
-        Success = 0,
-        NotExist,
-        NotReady,
-        DependencyError,
-        TypeError,
-        AssetError
+        NotExist = 1,
+        AssetError = 5
     }
 
     public delegate void LoadAssetSuccessCallback(string assetName, object asset, float duration, object userData);
@@ -148,7 +117,7 @@ namespace GameFramework.Resource
             LoadAssetFailureCallback = loadAssetFailureCallback;
         }
 
-        public LoadAssetSuccessCallback LoadAssetSuccessCallback { get; private set; }
-        public LoadAssetFailureCallback LoadAssetFailureCallback { get; private set; }
+        public LoadAssetSuccessCallback LoadAssetSuccessCallback { get; }
+        public LoadAssetFailureCallback LoadAssetFailureCallback { get; }
     }
 }

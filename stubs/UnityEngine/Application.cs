@@ -37,10 +37,16 @@ namespace UnityEngine
 
         public static string version { get { return EngineHost.AppVersion; } }
         public static string dataPath { get { return EngineHost.DataPath; } }
-        public static string streamingAssetsPath { get { return EngineHost.DataPath + "/StreamingAssets"; } }
-        public static string persistentDataPath { get { return EngineHost.PersistentDataPath; } }
+        // The device always has this folder, so it is made again when missing.
+        public static string persistentDataPath
+        {
+            get
+            {
+                Directory.CreateDirectory(EngineHost.PersistentDataPath);
+                return EngineHost.PersistentDataPath;
+            }
+        }
         public static RuntimePlatform platform { get { return EngineHost.Platform; } }
-        public static bool isEditor { get { return false; } }
 
         public static void OpenURL(string url)
         {
@@ -71,7 +77,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
         public static void DeleteAll() { s_Values.Clear(); }
-        public static void DeleteKey(string key) { s_Values.Remove(key); }
         public static void Save() { }
         public static void SetInt(string key, int value) { s_Values[key] = value; }
         public static void SetFloat(string key, float value) { s_Values[key] = value; }
@@ -93,8 +98,6 @@ namespace UnityEngine
         public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 
         private static void Write(LogType type, object message)
@@ -126,11 +129,6 @@ namespace UnityEngine
         public static T FromJson<T>(string json)
         {
             return JsonSerializer.Deserialize<T>(json, s_Options);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return JsonSerializer.Serialize(obj, obj.GetType(), s_Options);
         }
     }
 

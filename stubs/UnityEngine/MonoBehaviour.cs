@@ -79,22 +79,10 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine == null) return;
-            routine.m_Finished = true;
-            m_Coroutines.Remove(routine);
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in m_Coroutines) c.m_Finished = true;
             m_Coroutines.Clear();
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -219,7 +207,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
     }

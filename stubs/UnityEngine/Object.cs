@@ -77,11 +77,6 @@ namespace UnityEngine
             return copy.GetComponents<Component>()[Array.IndexOf(component.gameObject.GetComponents<Component>(), component)];
         }
 
-        public static GameObject Instantiate(GameObject original, Transform parent)
-        {
-            return Cloner.Clone(original, parent);
-        }
-
         public static void Destroy(Object obj)
         {
             Destroy(obj, 0f);
@@ -123,7 +118,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
@@ -272,15 +266,6 @@ namespace UnityEngine
                 if (c is T) return (T)(object)c;
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (type.IsInstanceOfType(c)) return c;
-            }
-            return null;
         }
 
         public T[] GetComponents<T>()

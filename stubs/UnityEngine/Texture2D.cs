@@ -127,17 +127,4 @@ namespace UnityEngine
             return true;
         }
     }
-
-    public static class ImageConversion
-    {
-        public static bool LoadImage(Texture2D tex, byte[] data)
-        {
-            return tex.LoadImage(data);
-        }
-
-        public static byte[] EncodeToPNG(Texture2D tex)
-        {
-            return tex.EncodeToPNG();
-        }
-    }
 }

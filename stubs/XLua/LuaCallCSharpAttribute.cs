@@ -1,22 +1,21 @@
 // Stand-in for xLua, written on NLua: the code-generation markers, which have no effect here.
 using System;
 
-namespace XLua
+namespace XLua;
+
+public enum GenFlag
 {
-    public enum GenFlag
+    No = 0,
+    GCOptimize = 1
+}
+
+[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface | AttributeTargets.Delegate)]
+public class LuaCallCSharpAttribute : Attribute
+{
+    public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No)
     {
-        No = 0,
-        GCOptimize = 1
+        Flag = flag;
     }
 
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface | AttributeTargets.Delegate)]
-    public class LuaCallCSharpAttribute : Attribute
-    {
-        public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No)
-        {
-            Flag = flag;
-        }
-
-        public GenFlag Flag { get; private set; }
-    }
+    public GenFlag Flag { get; }
 }

@@ -1,237 +1,185 @@
-// Stand-in for xLua, written on NLua: the native-function delegate and the built-in rapidjson module,
-// done with KeraLua's stack API and System.Text.Json.
+// Stand-in for xLua, written on NLua: the native-function delegate and the built-in rapidjson module.
 using System;
 using System.Buffers;
-using System.Globalization;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
-namespace XLua.LuaDLL
+namespace XLua.LuaDLL;
+
+public delegate int lua_CSFunction(IntPtr L);
+
+public static class Lua
 {
-    public delegate int lua_CSFunction(IntPtr L);
-
-    public static class Lua
-    {
-        private const int MaxDepth = 64;
-
-        // The raw functions return (true, value) or (false, message); Lua code raises the error, so no
-        // Lua error ever unwinds through managed frames.
-        private const string RapidJsonCode = @"
-local encode, decode = ...
-local function checked(f)
-    return function(...)
-        local ok, value = f(...)
+    // convert(mode, value) returns (true, result) or (false, message); Lua raises the error, never C#.
+    private const string RapidJsonCode = @"
+local convert = ...
+local function checked(mode)
+    return function(value)
+        local ok, result = convert(mode, value)
         if not ok then
-            error(value, 2)
+            error(result, 2)
         end
-        return value
+        return result
     end
 end
-return { encode = checked(encode), decode = checked(decode) }";
+return { encode = checked('encode'), decode = checked('decode') }";
 
-        // Kept in static fields so the GC does not collect delegates that native Lua holds.
-        private static readonly KeraLua.LuaFunction EncodeFunction = Encode;
-        private static readonly KeraLua.LuaFunction DecodeFunction = Decode;
+    // Static, so the GC never collects the delegate native Lua holds.
+    private static readonly KeraLua.LuaFunction ConvertFunction = Convert;
 
-        public static int LoadRapidJson(IntPtr L)
+    public static int LoadRapidJson(IntPtr L)
+    {
+        KeraLua.Lua state = KeraLua.Lua.FromIntPtr(L);
+        state.LoadString(RapidJsonCode, "=rapidjson");
+        state.PushCFunction(ConvertFunction);
+        state.PCall(1, 1, 0);
+        return 1;
+    }
+
+    private static int Convert(IntPtr L)
+    {
+        KeraLua.Lua state = KeraLua.Lua.FromIntPtr(L);
+        string mode = state.ToString(1, false);
+        try
         {
-            KeraLua.Lua state = KeraLua.Lua.FromIntPtr(L);
-            state.LoadString(RapidJsonCode, "=rapidjson");
-            state.PushCFunction(EncodeFunction);
-            state.PushCFunction(DecodeFunction);
-            state.PCall(2, 1, 0);
-            return 1;
-        }
-
-        private static int Encode(IntPtr L)
-        {
-            KeraLua.Lua state = KeraLua.Lua.FromIntPtr(L);
-            try
+            if (mode == "encode")
             {
                 ArrayBufferWriter<byte> buffer = new ArrayBufferWriter<byte>();
                 JsonWriterOptions options = new JsonWriterOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
                 using (Utf8JsonWriter writer = new Utf8JsonWriter(buffer, options))
                 {
-                    WriteValue(state, 1, writer, 0);
+                    WriteValue(state, 2, writer);
                 }
-                state.PushBoolean(true);
                 state.PushBuffer(buffer.WrittenSpan.ToArray());
             }
-            catch (Exception e)
+            else
             {
-                state.PushBoolean(false);
-                state.PushString("rapidjson.encode: " + e.Message);
-            }
-            return 2;
-        }
-
-        private static int Decode(IntPtr L)
-        {
-            KeraLua.Lua state = KeraLua.Lua.FromIntPtr(L);
-            try
-            {
-                if (state.Type(1) != KeraLua.LuaType.String)
+                using (JsonDocument document = JsonDocument.Parse(state.ToBuffer(2, false)))
                 {
-                    throw new ArgumentException("expected a string, got " + state.TypeName(state.Type(1)));
-                }
-                JsonDocumentOptions options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-                using (JsonDocument document = JsonDocument.Parse(state.ToBuffer(1, false), options))
-                {
-                    state.PushBoolean(true);
                     PushElement(state, document.RootElement);
                 }
             }
-            catch (Exception e)
-            {
-                state.PushBoolean(false);
-                state.PushString("rapidjson.decode: " + e.Message);
-            }
-            return 2;
+            state.PushBoolean(true);
+            state.Insert(-2);
         }
-
-        private static string ReadString(KeraLua.Lua state, int index)
+        catch (Exception e)
         {
-            return Encoding.UTF8.GetString(state.ToBuffer(index, false));
+            state.PushBoolean(false);
+            state.PushString("rapidjson." + mode + ": " + e.Message);
         }
+        return 2;
+    }
 
-        private static void WriteValue(KeraLua.Lua state, int index, Utf8JsonWriter writer, int depth)
+    private static void WriteValue(KeraLua.Lua state, int index, Utf8JsonWriter writer)
+    {
+        index = state.AbsIndex(index);
+        switch (state.Type(index))
         {
-            index = state.AbsIndex(index);
-            switch (state.Type(index))
-            {
-                case KeraLua.LuaType.None:
-                case KeraLua.LuaType.Nil:
-                    writer.WriteNullValue();
-                    break;
-                case KeraLua.LuaType.Boolean:
-                    writer.WriteBooleanValue(state.ToBoolean(index));
-                    break;
-                case KeraLua.LuaType.Number:
-                    // Utf8JsonWriter itself refuses NaN and infinities.
-                    if (state.IsInteger(index))
-                    {
-                        writer.WriteNumberValue(state.ToInteger(index));
-                    }
-                    else
-                    {
-                        writer.WriteNumberValue(state.ToNumber(index));
-                    }
-                    break;
-                case KeraLua.LuaType.String:
-                    writer.WriteStringValue(ReadString(state, index));
-                    break;
-                case KeraLua.LuaType.Table:
-                    WriteTable(state, index, writer, depth + 1);
-                    break;
-                default:
-                    throw new InvalidOperationException("cannot encode a " + state.TypeName(state.Type(index)) + " value");
-            }
+            case KeraLua.LuaType.Nil:
+                writer.WriteNullValue();
+                break;
+            case KeraLua.LuaType.Boolean:
+                writer.WriteBooleanValue(state.ToBoolean(index));
+                break;
+            case KeraLua.LuaType.Number when state.IsInteger(index):
+                writer.WriteNumberValue(state.ToInteger(index));
+                break;
+            case KeraLua.LuaType.Number:
+                writer.WriteNumberValue(state.ToNumber(index));
+                break;
+            case KeraLua.LuaType.String:
+                writer.WriteStringValue(state.ToBuffer(index, false));
+                break;
+            case KeraLua.LuaType.Table:
+                WriteTable(state, index, writer);
+                break;
+            default:
+                throw new InvalidOperationException("cannot encode a " + state.TypeName(index) + " value");
         }
+    }
 
-        // A table is written as an array when its keys are exactly 1..n (n > 0), otherwise as an object.
-        private static void WriteTable(KeraLua.Lua state, int index, Utf8JsonWriter writer, int depth)
+    // Keys exactly 1..n (n > 0) make an array, other tables an object.
+    private static void WriteTable(KeraLua.Lua state, int index, Utf8JsonWriter writer)
+    {
+        long length = state.RawLen(index);
+        long count = 0;
+        bool sequence = length > 0;
+        state.PushNil();
+        while (state.Next(index))
         {
-            if (depth > MaxDepth || !state.CheckStack(4))
+            count++;
+            sequence = sequence && state.IsInteger(-2) && state.ToInteger(-2) >= 1 && state.ToInteger(-2) <= length;
+            state.Pop(1);
+        }
+        if (sequence && count == length)
+        {
+            writer.WriteStartArray();
+            for (long i = 1; i <= length; i++)
             {
-                throw new InvalidOperationException("tables nested too deep (a cycle?)");
-            }
-            long length = state.RawLen(index);
-            long count = 0;
-            bool sequence = true;
-            state.PushNil();
-            while (state.Next(index))
-            {
-                count++;
-                if (!state.IsInteger(-2) || state.ToInteger(-2) < 1 || state.ToInteger(-2) > length)
-                {
-                    sequence = false;
-                }
+                state.RawGetInteger(index, i);
+                WriteValue(state, -1, writer);
                 state.Pop(1);
             }
-            if (sequence && count == length && length > 0)
-            {
-                writer.WriteStartArray();
-                for (long i = 1; i <= length; i++)
-                {
-                    state.RawGetInteger(index, i);
-                    WriteValue(state, -1, writer, depth);
-                    state.Pop(1);
-                }
-                writer.WriteEndArray();
-                return;
-            }
-            writer.WriteStartObject();
-            state.PushNil();
-            while (state.Next(index))
-            {
-                // Number keys are formatted here: lua_tolstring on a key would confuse lua_next.
-                switch (state.Type(-2))
-                {
-                    case KeraLua.LuaType.String:
-                        writer.WritePropertyName(ReadString(state, -2));
-                        break;
-                    case KeraLua.LuaType.Number:
-                        writer.WritePropertyName(state.IsInteger(-2)
-                            ? state.ToInteger(-2).ToString(CultureInfo.InvariantCulture)
-                            : state.ToNumber(-2).ToString("R", CultureInfo.InvariantCulture));
-                        break;
-                    default:
-                        throw new InvalidOperationException("cannot encode a table key of type " + state.TypeName(state.Type(-2)));
-                }
-                WriteValue(state, -1, writer, depth);
-                state.Pop(1);
-            }
-            writer.WriteEndObject();
+            writer.WriteEndArray();
+            return;
         }
-
-        private static void PushElement(KeraLua.Lua state, JsonElement element)
+        writer.WriteStartObject();
+        state.PushNil();
+        while (state.Next(index))
         {
-            if (!state.CheckStack(3))
+            if (!state.IsStringOrNumber(-2))
             {
-                throw new InvalidOperationException("JSON nested too deep");
+                throw new InvalidOperationException("cannot encode a table key of type " + state.TypeName(-2));
             }
-            switch (element.ValueKind)
-            {
-                case JsonValueKind.Object:
-                    state.NewTable();
-                    foreach (JsonProperty property in element.EnumerateObject())
-                    {
-                        state.PushBuffer(Encoding.UTF8.GetBytes(property.Name));
-                        PushElement(state, property.Value);
-                        state.RawSet(-3);
-                    }
-                    break;
-                case JsonValueKind.Array:
-                    state.NewTable();
-                    long i = 1;
-                    foreach (JsonElement item in element.EnumerateArray())
-                    {
-                        PushElement(state, item);
-                        state.RawSetInteger(-2, i++);
-                    }
-                    break;
-                case JsonValueKind.String:
-                    state.PushBuffer(Encoding.UTF8.GetBytes(element.GetString()));
-                    break;
-                case JsonValueKind.Number:
-                    if (element.TryGetInt64(out long integer))
-                    {
-                        state.PushInteger(integer);
-                    }
-                    else
-                    {
-                        state.PushNumber(element.GetDouble());
-                    }
-                    break;
-                case JsonValueKind.True:
-                case JsonValueKind.False:
-                    state.PushBoolean(element.GetBoolean());
-                    break;
-                default:
-                    state.PushNil();
-                    break;
-            }
+            // On a copy: lua_tolstring on a number key would confuse lua_next.
+            state.PushCopy(-2);
+            writer.WritePropertyName(state.ToBuffer(-1, false));
+            state.Pop(1);
+            WriteValue(state, -1, writer);
+            state.Pop(1);
+        }
+        writer.WriteEndObject();
+    }
+
+    private static void PushElement(KeraLua.Lua state, JsonElement element)
+    {
+        switch (element.ValueKind)
+        {
+            case JsonValueKind.Object:
+                state.NewTable();
+                foreach (JsonProperty property in element.EnumerateObject())
+                {
+                    state.PushBuffer(Encoding.UTF8.GetBytes(property.Name));
+                    PushElement(state, property.Value);
+                    state.RawSet(-3);
+                }
+                break;
+            case JsonValueKind.Array:
+                state.NewTable();
+                long i = 1;
+                foreach (JsonElement item in element.EnumerateArray())
+                {
+                    PushElement(state, item);
+                    state.RawSetInteger(-2, i++);
+                }
+                break;
+            case JsonValueKind.String:
+                state.PushBuffer(Encoding.UTF8.GetBytes(element.GetString()));
+                break;
+            case JsonValueKind.Number when element.TryGetInt64(out long integer):
+                state.PushInteger(integer);
+                break;
+            case JsonValueKind.Number:
+                state.PushNumber(element.GetDouble());
+                break;
+            case JsonValueKind.True:
+            case JsonValueKind.False:
+                state.PushBoolean(element.GetBoolean());
+                break;
+            default:
+                state.PushNil();
+                break;
         }
     }
 }

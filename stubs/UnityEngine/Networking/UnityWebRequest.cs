@@ -1,30 +1,25 @@
-// Stand-in for Unity's UnityWebRequest, its async operation and download handlers: Unity is served by no
-// registry. The transfer runs on a background task (HttpClient for http/https, the disk for file:// URLs and
-// rooted paths) after EngineHost.MapUrl, and its results show on the main thread once it has ended.
+// Stand-in for Unity's UnityWebRequest and download handlers, on HttpClient or the disk.
 using System;
 using System.IO;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    // One GET transfer, shared by UnityWebRequest and WWW. Results are written before the volatile m_Done is
-    // set and read only after it is seen set.
+    // One GET after EngineHost.MapUrl, shared with WWW; results are read once m_Done is set.
     internal sealed class WebTransfer
     {
         private static readonly HttpClient s_Client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
         private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
         private volatile bool m_Done;
         private volatile bool m_Aborted;
-        private long m_Read;
-        private long m_Length = -1;
+        private volatile float m_Progress;
         private byte[] m_Data;
         private string m_Error;
-        private bool m_NetworkError;
         private long m_ResponseCode;
+        private Texture2D m_Texture;
 
         public WebTransfer(string url, int timeoutSeconds)
         {
@@ -35,34 +30,32 @@ namespace UnityEngine.Networking
 
         public bool isDone { get { return m_Done; } }
         public byte[] data { get { return m_Done ? m_Data : null; } }
-        public string text { get { byte[] d = data; return d == null ? "" : Encoding.UTF8.GetString(d); } }
         public string error { get { return m_Done ? m_Error : null; } }
-        public bool networkError { get { return m_Done && m_NetworkError; } }
+        // An HTTP error keeps its body.
+        public bool networkError { get { return m_Done && m_Error != null && m_Data == null; } }
         public long responseCode { get { return m_Done ? m_ResponseCode : 0; } }
 
-        // Bytes read over Content-Length; 0 while the length is unknown, 1 once done.
-        public float progress
-        {
-            get
-            {
-                if (m_Done) return 1f;
-                long length = Interlocked.Read(ref m_Length);
-                return length > 0 ? (float)Interlocked.Read(ref m_Read) / length : 0f;
-            }
-        }
+        // Bytes read over Content-Length, or 0.
+        public float progress { get { return m_Done ? 1f : m_Progress; } }
 
         public void Abort()
         {
-            if (m_Done) return;
             m_Aborted = true;
             m_Cancel.Cancel();
         }
 
-        // A PNG decoded into a new texture; null when the bytes are no image.
-        public static Texture2D Decode(byte[] bytes)
+        // null when the bytes are no image.
+        public Texture2D texture
         {
-            Texture2D tex = new Texture2D(2, 2);
-            return bytes != null && tex.LoadImage(bytes) ? tex : null;
+            get
+            {
+                if (m_Texture == null && data != null)
+                {
+                    m_Texture = new Texture2D(2, 2);
+                    if (!m_Texture.LoadImage(data)) m_Texture = null;
+                }
+                return m_Texture;
+            }
         }
 
         private async Task Run(string url)
@@ -72,7 +65,6 @@ namespace UnityEngine.Networking
                 if (url.StartsWith("file://") || Path.IsPathRooted(url))
                 {
                     string path = url.StartsWith("file://") ? url.Substring(7) : url;
-                    if (path.Length > 2 && path[0] == '/' && path[2] == ':') path = path.Substring(1);
                     m_Data = await File.ReadAllBytesAsync(path, m_Cancel.Token);
                     m_ResponseCode = 200;
                 }
@@ -81,23 +73,16 @@ namespace UnityEngine.Networking
                     await Fetch(url);
                 }
             }
-            catch (HttpRequestException e)
-            {
-                SocketException socket = e.InnerException as SocketException;
-                bool unresolved = socket != null && socket.SocketErrorCode == SocketError.HostNotFound;
-                Fail(unresolved ? "Cannot resolve destination host" : "Cannot connect to destination host");
-            }
-            catch (OperationCanceledException)
-            {
-                Fail(m_Aborted ? "Request aborted" : "Request timeout");
-            }
-            catch (IOException)
-            {
-                Fail("Cannot connect to destination host");
-            }
             catch (Exception e)
             {
-                Fail(e.Message);
+                m_Error = e switch
+                {
+                    HttpRequestException { InnerException: SocketException { SocketErrorCode: SocketError.HostNotFound } } => "Cannot resolve destination host",
+                    OperationCanceledException => m_Aborted ? "Request aborted" : "Request timeout",
+                    HttpRequestException or IOException => "Cannot connect to destination host",
+                    _ => e.Message
+                };
+                m_Data = null;
             }
             m_Done = true;
         }
@@ -107,26 +92,19 @@ namespace UnityEngine.Networking
             using (HttpResponseMessage response = await s_Client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, m_Cancel.Token))
             using (Stream stream = await response.Content.ReadAsStreamAsync(m_Cancel.Token))
             {
-                Interlocked.Exchange(ref m_Length, response.Content.Headers.ContentLength ?? -1);
+                long length = response.Content.Headers.ContentLength ?? 0;
                 MemoryStream memory = new MemoryStream();
                 byte[] buffer = new byte[65536];
                 int n;
                 while ((n = await stream.ReadAsync(buffer, 0, buffer.Length, m_Cancel.Token)) > 0)
                 {
                     memory.Write(buffer, 0, n);
-                    Interlocked.Add(ref m_Read, n);
+                    if (length > 0) m_Progress = (float)memory.Length / length;
                 }
                 m_Data = memory.ToArray();
                 m_ResponseCode = (long)response.StatusCode;
                 if (m_ResponseCode >= 400) m_Error = "HTTP/1.1 " + m_ResponseCode + " " + response.ReasonPhrase;
             }
-        }
-
-        private void Fail(string message)
-        {
-            m_Error = message;
-            m_NetworkError = true;
-            m_Data = null;
         }
     }
 
@@ -149,24 +127,21 @@ namespace UnityEngine.Networking
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
 
-        public bool isDone { get { return m_Transfer != null && m_Transfer.isDone; } }
-        public string error { get { return m_Transfer == null ? null : m_Transfer.error; } }
-        public long responseCode { get { return m_Transfer == null ? 0 : m_Transfer.responseCode; } }
-        public float downloadProgress { get { return m_Transfer == null ? 0f : m_Transfer.progress; } }
-        public bool isNetworkError { get { return m_Transfer != null && m_Transfer.networkError; } }
-        public bool isHttpError { get { return isDone && !isNetworkError && responseCode >= 400; } }
+        public string error { get { return m_Transfer?.error; } }
+        public long responseCode { get { return m_Transfer?.responseCode ?? 0; } }
+        public float downloadProgress { get { return m_Transfer?.progress ?? 0f; } }
+        public bool isNetworkError { get { return m_Transfer?.networkError == true; } }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            WebTransfer transfer = new WebTransfer(url, timeout);
-            m_Transfer = transfer;
-            if (downloadHandler != null) downloadHandler.m_Transfer = transfer;
-            return new UnityWebRequestAsyncOperation { m_IsDone = () => transfer.isDone };
+            m_Transfer = new WebTransfer(url, timeout);
+            if (downloadHandler != null) downloadHandler.m_Transfer = m_Transfer;
+            return new UnityWebRequestAsyncOperation { m_IsDone = () => m_Transfer.isDone };
         }
 
         public void Dispose()
         {
-            if (m_Transfer != null) m_Transfer.Abort();
+            m_Transfer?.Abort();
         }
     }
 
@@ -178,9 +153,7 @@ namespace UnityEngine.Networking
     {
         internal WebTransfer m_Transfer;
 
-        public bool isDone { get { return m_Transfer != null && m_Transfer.isDone; } }
-        public byte[] data { get { return m_Transfer == null ? null : m_Transfer.data; } }
-        public string text { get { return m_Transfer == null ? "" : m_Transfer.text; } }
+        public byte[] data { get { return m_Transfer?.data; } }
     }
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
@@ -189,25 +162,10 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
-        private Texture2D m_Texture;
-        private bool m_Decoded;
-
         public DownloadHandlerTexture(bool readable)
         {
         }
 
-        // Decoded once the transfer is done; null when the bytes are no image.
-        public Texture2D texture
-        {
-            get
-            {
-                if (!m_Decoded && isDone)
-                {
-                    m_Decoded = true;
-                    m_Texture = WebTransfer.Decode(data);
-                }
-                return m_Texture;
-            }
-        }
+        public Texture2D texture { get { return m_Transfer?.texture; } }
     }
 }

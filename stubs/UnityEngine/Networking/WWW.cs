@@ -1,5 +1,4 @@
-// Stand-in for Unity's WWW: a GET started at construction, waited on as a yield instruction, on the same
-// transfer as UnityWebRequest (EngineHost.MapUrl, HttpClient or the disk). Unity is served by no registry.
+// Stand-in for Unity's WWW: a GET started at construction, on UnityWebRequest's transfer.
 using UnityEngine.Networking;
 
 namespace UnityEngine
@@ -14,18 +13,16 @@ namespace UnityEngine
             m_Transfer = new WebTransfer(url, 0);
         }
 
-        public override bool keepWaiting { get { return !m_Transfer.isDone; } }
+        public override bool keepWaiting { get { return !isDone; } }
         public bool isDone { get { return m_Transfer.isDone; } }
         public string error { get { return m_Transfer.error; } }
-        public byte[] bytes { get { return m_Transfer.data; } }
-        public string text { get { return m_Transfer.text; } }
 
-        // As in Unity, bytes that are no image give a small 8x8 texture instead.
+        // As in Unity, bytes that are no image give an 8x8 texture.
         public Texture2D texture
         {
             get
             {
-                if (m_Texture == null && isDone) m_Texture = WebTransfer.Decode(bytes) ?? new Texture2D(8, 8);
+                if (m_Texture == null && isDone) m_Texture = m_Transfer.texture ?? new Texture2D(8, 8);
                 return m_Texture;
             }
         }

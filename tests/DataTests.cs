@@ -1,0 +1,95 @@
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class DataTests : GameTest
+{
+    private LoadingScene Start()
+    {
+        LoadingScene scene = LoadingScene.Build(false);
+        Assert.True(Run(() => scene.Done));
+        return scene;
+    }
+
+    // J9
+    [Fact]
+    public void WindowsLoadThenOpenReuseFindHideAndClose()
+    {
+        LoadingScene scene = Start();
+        Assert.Equal("100%", scene.Describe());
+        WindowBase main = WindowManager.GetWindow("GameMainWindow");
+        WindowBase got = null;
+
+        WindowBase notify = WindowManager.OpenWindow("NotifyWindow", true, w => got = w, 7, "x");
+
+        Assert.Same(notify, got);
+        Assert.Equal(new object[] { 7, "x" }, notify.Args);
+        Assert.Same(scene.Windows.transform, notify.transform.parent.parent);
+        Assert.False(main.gameObject.activeSelf);
+        Assert.True(notify.UiPanelScript.sortingOrder > main.UiPanelScript.sortingOrder);
+        Assert.Same(main, WindowManager.OpenWindow("GameMainWindow", false, null));
+        Assert.True(main.gameObject.activeSelf && notify.gameObject.activeSelf);
+        Assert.Same(main, WindowManager.GetCurrentWindow());
+        GameObject deep = new GameObject("deep");
+        deep.transform.SetParent(new GameObject("mid").transform);
+        deep.transform.parent.SetParent(notify.transform);
+        Assert.Same(notify, WindowManager.GetWindow(deep));
+
+        WindowManager.CloseWindow(notify);
+        GameObject ui = scene.Windows.gameObject;
+        WindowManager.HideUI();
+        Assert.False(ui.activeSelf);
+        WindowManager.ShowUI();
+        Assert.True(ui.activeSelf && notify.Closed && !notify.gameObject.activeSelf);
+        Assert.Null(WindowManager.OpenWindow("Nope", false, null));
+        Assert.Equal("GameMainWindow", WindowPath.GetUIPath(WindowID.GameMainWindow));
+        Assert.Null(WindowPath.GetUIPath((WindowID)99));
+        Assert.Contains("Error: No such type window. TypeID = Nope", Logs);
+        Assert.Contains("Error: 没有找到窗口路径 99", Logs);
+    }
+
+    // J10
+    [Fact]
+    public void TablesFillAndPlayerDataRoundTripsOrStartsAfresh()
+    {
+        Start();
+        DataManager data = DataManager.Instance;
+        Assert.All(new ICollection[] { data.cashConfigData, data.farmFeedeedTableData, data.farmTableData, data.levelTableData, data.luckyDrawTableData, data.plotTableData, data.taskActiveRewardTableData, data.taskTableData }, Assert.NotEmpty);
+        Player.data.version = 5;
+
+        data.SavePlayerData();
+        Player.data = null;
+        data.LoadPlayerData();
+
+        Assert.Equal(6, Player.data.version);
+        File.WriteAllText(Path.Combine(Persistent, GameUtility.Encrypt("PlayerData") + ".bin"), "bad");
+        data.LoadPlayerData();
+        Assert.Equal(0, Player.data.version);
+    }
+
+    // J11
+    [Fact]
+    public void ResourcesLoadAsSpritesAudioOrNull()
+    {
+        Start();
+        string music = Directory.CreateDirectory(Path.Combine(Persistent, "p", "Assets", "Music")).FullName;
+        File.WriteAllBytes(Path.Combine(music, "bgm.mp3"), new byte[16]);
+        File.WriteAllBytes(Path.Combine(music, "pic.png"), new Texture2D(3, 2).EncodeToPNG());
+        EngineHost.DataPath = Path.GetDirectoryName(music);
+        object sprite = null, missing = 1, missing2 = 1;
+        AudioClip clip = null;
+
+        ResourceManager.Load("Assets/Music/pic.png", typeof(Sprite), o => sprite = o);
+        ResourceManager.Load("no.txt", o => missing = o);
+        ResourceManager.Load("no.png", typeof(Sprite), o => missing2 = o);
+        GameUtility.LoadAnysAudioClip("bgm", c => clip = c);
+        ResourceManager.UnLoadAsset(null);
+        Frames(2);
+
+        Assert.Equal(new Rect(0, 0, 3, 2), ((Sprite)sprite).rect);
+        Assert.Equal("bgm", clip.name);
+        Assert.True(missing == null && missing2 == null);
+        Assert.Single(Logs, l => l.StartsWith("Error: 资源加载失败"));
+    }
+}
