@@ -1,21 +1,22 @@
 // Stand-in for xLua, written on NLua: the code-generation markers, which have no effect here.
 using System;
 
-namespace XLua;
-
-public enum GenFlag
+namespace XLua
 {
-    No = 0,
-    GCOptimize = 1
-}
-
-[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface | AttributeTargets.Delegate)]
-public class LuaCallCSharpAttribute : Attribute
-{
-    public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No)
+    public enum GenFlag
     {
-        Flag = flag;
+        No = 0,
+        GCOptimize = 1
     }
 
-    public GenFlag Flag { get; }
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface | AttributeTargets.Delegate)]
+    public class LuaCallCSharpAttribute : Attribute
+    {
+        public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No)
+        {
+            Flag = flag;
+        }
+
+        public GenFlag Flag { get; }
+    }
 }
