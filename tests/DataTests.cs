@@ -91,5 +91,7 @@ public class DataTests : GameTest
         Assert.Equal("bgm", clip.name);
         Assert.True(missing == null && missing2 == null);
         Assert.Single(Logs, l => l.StartsWith("Error: 资源加载失败"));
+        ResourceManager.UnLoadAsset(clip);
+        Assert.True(clip == null);
     }
 }

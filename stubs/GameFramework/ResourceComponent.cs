@@ -49,8 +49,11 @@ namespace UnityGameFramework.Runtime
             });
         }
 
+        // Nothing is pooled here, so an unloaded engine asset is released at once.
         public void UnloadAsset(object asset)
         {
+            UnityEngine.Object unityAsset = asset as UnityEngine.Object;
+            if (unityAsset != null) UnityEngine.Object.DestroyImmediate(unityAsset);
         }
 
         public void InitResources(InitResourcesCompleteCallback initResourcesCompleteCallback)
