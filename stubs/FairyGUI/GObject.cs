@@ -12,27 +12,18 @@ namespace FairyGUI
         public float width;
         public float height;
 
-        public GComponent asCom { get { return this as GComponent; } }
         public GProgressBar asProgress { get { return this as GProgressBar; } }
         public GTextField asTextField { get { return this as GTextField; } }
         public GImage asImage { get { return this as GImage; } }
-        public GLoader asLoader { get { return this as GLoader; } }
     }
 
     public class GComponent : GObject
     {
         private readonly List<GObject> m_Children = new List<GObject>();
 
-        public int numChildren { get { return m_Children.Count; } }
-
         public void AddChild(GObject child)
         {
             m_Children.Add(child);
-        }
-
-        public GObject GetChildAt(int index)
-        {
-            return m_Children[index];
         }
 
         // The first direct child with that name, or null.
@@ -88,7 +79,6 @@ namespace FairyGUI
 
         public float contentScaleFactor { get; private set; }
         public bool soundEnabled { get; private set; }
-        public float soundVolume = 1f;
 
         private GRoot()
         {

@@ -20,14 +20,12 @@ namespace FairyGUI
 
         public string name { get; private set; }
 
-        // The bundle that holds the package's resources (the description bundle itself for the one-bundle form).
-        public AssetBundle resBundle { get; private set; }
-
         public static UIPackage AddPackage(AssetBundle bundle)
         {
             return AddPackage(bundle, bundle);
         }
 
+        // The resource bundle holds the package's art, which nothing draws here.
         public static UIPackage AddPackage(AssetBundle desc, AssetBundle res)
         {
             if (desc == null)
@@ -35,7 +33,6 @@ namespace FairyGUI
                 throw new ArgumentNullException("desc", "UIPackage.AddPackage: no package data (the AssetBundle is null)");
             }
             UIPackage pkg = new UIPackage();
-            pkg.resBundle = res;
             using (JsonDocument doc = JsonDocument.Parse(Encoding.UTF8.GetString(desc.bytes)))
             {
                 pkg.name = doc.RootElement.GetProperty("name").GetString();
