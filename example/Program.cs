@@ -1,7 +1,7 @@
 // The start: plays Unity's part for the game's loading scene (what the scene file and the engine would do):
 // builds the scene's objects, sets the resource mode, steps frames until the first window is open, and
-// prints the loading view's text or percent and what was loaded. A button named with --press is clicked
-// once when it shows, as a player would.
+// prints the loading view's text or percent and what was loaded. The buttons named with --press are clicked
+// in the order given, each once when it shows, as a player would.
 // Usage: dotnet run --project example -- [package|updatable] [cdn folder or URL] [app version] [--press name]...
 using System;
 using System.Collections.Generic;
@@ -39,13 +39,12 @@ public static class Program
             Thread.Sleep(1);
             string now = scene.Describe();
             if (now != shown) Console.WriteLine(">> " + (shown = now));
-            foreach (Button button in scene.Loading.GetComponentsInChildren<Button>())
+            Button button = presses.Count == 0 ? null : Array.Find(scene.Loading.GetComponentsInChildren<Button>(), b => b.name == presses[0]);
+            if (button != null)
             {
-                if (presses.Remove(button.name))
-                {
-                    Console.WriteLine(">> press " + button.name);
-                    button.onClick.Invoke();
-                }
+                presses.RemoveAt(0);
+                Console.WriteLine(">> press " + button.name);
+                button.onClick.Invoke();
             }
         }
 

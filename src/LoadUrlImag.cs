@@ -37,14 +37,14 @@ public class LoadUrlImag:MonoBehaviour
 
     public delegate void CallBack(Sprite sprite);
     /// <summary>
-    /// Key is url.GetHashCode() and also names the PNG file, so the memory cache and the disk cache
-    /// share one key. On a memory hit the callback runs at once; otherwise it runs later, and only
+    /// Key is the url's MD5 as an int, the same in every run, and also names the PNG file, so the
+    /// memory cache and the disk cache share one key. On a memory hit the callback runs at once; otherwise it runs later, and only
     /// on success.
     /// </summary>
     public void LoadRes(string url, CallBack callback)
     {
         //url的hashcode,也就是下次加载的模型Key
-        var tmpHash = url.GetHashCode();
+        var tmpHash = System.Convert.ToInt32(GameUtility.MD5Encrypt(url).Substring(0, 8), 16);
         //是否已经加载过
         if (modelDIc.ContainsKey(tmpHash))
         {

@@ -13,11 +13,6 @@ public class WindowBase : MonoBehaviour
 
     public bool Closed { get; private set; }
 
-    /// <summary>
-    /// 打开窗口时传入的参数
-    /// </summary>
-    public object[] Args { get; private set; }
-
     public GameObject MainObject
     {
         get
@@ -52,7 +47,6 @@ public class WindowBase : MonoBehaviour
 
     public virtual void Init(params object[] args)
     {
-        Args = args;
         Closed = false;
     }
 

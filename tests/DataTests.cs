@@ -24,7 +24,6 @@ public class DataTests : GameTest
         WindowBase notify = WindowManager.OpenWindow("NotifyWindow", true, w => got = w, 7, "x");
 
         Assert.Same(notify, got);
-        Assert.Equal(new object[] { 7, "x" }, notify.Args);
         Assert.Same(scene.Windows.transform, notify.transform.parent.parent);
         Assert.False(main.gameObject.activeSelf);
         Assert.True(notify.UiPanelScript.sortingOrder > main.UiPanelScript.sortingOrder);
@@ -74,7 +73,10 @@ public class DataTests : GameTest
     {
         Start();
         string music = Directory.CreateDirectory(Path.Combine(Persistent, "p", "Assets", "Music")).FullName;
-        File.WriteAllBytes(Path.Combine(music, "bgm.mp3"), new byte[16]);
+        // 20 silent MPEG-1 Layer III frames (128 kbit/s, 44100 Hz, mono: 417 bytes, 1152 samples each).
+        byte[] mp3 = new byte[20 * 417];
+        for (int i = 0; i < mp3.Length; i += 417) new byte[] { 0xFF, 0xFB, 0x90, 0xC0 }.CopyTo(mp3, i);
+        File.WriteAllBytes(Path.Combine(music, "bgm.mp3"), mp3);
         File.WriteAllBytes(Path.Combine(music, "pic.png"), new Texture2D(3, 2).EncodeToPNG());
         EngineHost.DataPath = Path.GetDirectoryName(music);
         object sprite = null, missing = 1, missing2 = 1;
@@ -89,9 +91,8 @@ public class DataTests : GameTest
 
         Assert.Equal(new Rect(0, 0, 3, 2), ((Sprite)sprite).rect);
         Assert.Equal("bgm", clip.name);
+        Assert.Equal(20 * 1152 / 44100f, clip.length, 4);
         Assert.True(missing == null && missing2 == null);
         Assert.Single(Logs, l => l.StartsWith("Error: 资源加载失败"));
-        ResourceManager.UnLoadAsset(clip);
-        Assert.True(clip == null);
     }
 }

@@ -119,8 +119,17 @@ public class LuaTests : GameTest
     [Fact]
     public void AMissingScriptIsLoggedAndTheRestStillLoads()
     {
-        string list = Path.Combine(EngineHost.DataPath, "Configs", "LuaPath.txt");
-        Seed("1.0.0", "Assets/Configs/LuaPath.txt", "Assets/Art/Lua/Gone.lua.txt\r\n" + File.ReadAllText(list));
+        // Package mode reads the packaged assets only: a copy of them whose list names a missing script.
+        string data = Persistent + "-data/Assets";
+        foreach (string file in Directory.GetFiles(EngineHost.DataPath, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(data, Path.GetRelativePath(EngineHost.DataPath, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        string list = Path.Combine(data, "Configs", "LuaPath.txt");
+        File.WriteAllText(list, "Assets/Art/Lua/Gone.lua.txt\r\n" + File.ReadAllText(list));
+        EngineHost.DataPath = data;
         Boot();
         Assert.Contains(Logs, l => l.StartsWith("Error: 资源加载失败") && l.EndsWith("Gone.lua.txt"));
         Assert.ThrowsAny<Exception>(() => lua.LoadString("require 'Gone'"));

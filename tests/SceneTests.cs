@@ -85,7 +85,7 @@ public class SceneTests : GameTest
         File.WriteAllBytes(src, new Texture2D(4, 2).EncodeToPNG());
         Sprite a = null, b = null, c = null;
         Add<LoadUrlImag>().LoadRes(url, s => a = s);
-        True(Run(() => a != null) && File.Exists(Persistent + "/" + url.GetHashCode() + ".png"));
+        True(Run(() => a != null) && File.Exists(Persistent + "/" + Convert.ToInt32(GameUtility.MD5Encrypt(url).Substring(0, 8), 16) + ".png"));
         File.Delete(src);
         var l = Add<LoadUrlImag>();
         l.LoadRes(url, s => b = s);

@@ -39,10 +39,16 @@ namespace DG.Tweening
             return To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
         }
 
-        // Tweens the local Euler angles toward endEulers (-360 turns a whole circle).
+        // Tweens the local Euler angles toward endEulers the shortest way: each angle turns at most half a circle.
         public static Tweener DOLocalRotate(this Transform target, Vector3 endEulers, float duration)
         {
-            return To(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endEulers);
+            return new Tweener(target, duration, () =>
+            {
+                Vector3 start = target.localEulerAngles;
+                Vector3 change = new Vector3(Mathf.Repeat(endEulers.x - start.x + 180f, 360f) - 180f,
+                    Mathf.Repeat(endEulers.y - start.y + 180f, 360f) - 180f, Mathf.Repeat(endEulers.z - start.z + 180f, 360f) - 180f);
+                return p => target.localEulerAngles = start + change * p;
+            });
         }
 
         // A Catmull-Rom curve from the local position through the points, evenly paced along the chords.

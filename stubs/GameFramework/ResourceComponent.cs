@@ -6,6 +6,7 @@ using System.Security.Cryptography;
 using System.Text.Json;
 using System.Threading.Tasks;
 using GameFramework.Resource;
+using NLayer;
 using UnityEngine;
 
 namespace UnityGameFramework.Runtime
@@ -22,14 +23,14 @@ namespace UnityGameFramework.Runtime
             LoadAsset(assetName, null, loadAssetCallbacks);
         }
 
-        // On a later frame; the persistent copy first, else <project root>/<asset name>; the extension picks the kind.
+        // On a later frame; in Updatable mode the persistent copy first, else <project root>/<asset name>; the extension picks the kind.
         public void LoadAsset(string assetName, Type assetType, LoadAssetCallbacks loadAssetCallbacks)
         {
             float start = Time.realtimeSinceStartup;
             Post(() =>
             {
                 string file = Path.Combine(Application.persistentDataPath, assetName);
-                if (!File.Exists(file)) file = Path.Combine(Application.dataPath, "..", assetName);
+                if (ResourceMode != ResourceMode.Updatable || !File.Exists(file)) file = Path.Combine(Application.dataPath, "..", assetName);
                 if (!File.Exists(file))
                 {
                     loadAssetCallbacks.LoadAssetFailureCallback(assetName, LoadResourceStatus.NotExist, "Can not find asset '" + assetName + "'.", null);
@@ -145,7 +146,13 @@ namespace UnityGameFramework.Runtime
             string extension = Path.GetExtension(file).ToLowerInvariant();
             string name = Path.GetFileNameWithoutExtension(file);
             if (extension == ".prefab") return PrefabFile.Load(file);
-            if (extension == ".mp3" || extension == ".ogg" || extension == ".wav") return AudioClip.Create(name, 0, 1, 44100, false);
+            if (extension == ".mp3")
+            {
+                using (MpegFile mp3 = new MpegFile(file))
+                {
+                    return AudioClip.Create(name, (int)(mp3.Length / mp3.Channels / sizeof(float)), mp3.Channels, mp3.SampleRate, false);
+                }
+            }
             byte[] bytes = File.ReadAllBytes(file);
             if (extension == ".png" || extension == ".jpg")
             {
