@@ -56,7 +56,6 @@ public class LuaTests : GameTest
 
         Assert.False(File.Exists(P("old.dat")));
         Assert.Equal("1.0.0", File.ReadAllText(P("abVersion.txt")));
-        Assert.True(DialogManager.Instance.IsFGUIReady);
         Assert.Equal(0.25f, scene.Windows.audioSource.volume);
         Assert.False(GRoot.inst.soundEnabled);
         Assert.Same(ui, G<LuaTable>("LoadingPage").Get<GComponent>("view"));

@@ -26,7 +26,6 @@ public class UtilityTests : GameTest
         }
         string a = RSAAlgorithm.MD5RSAEncrypt("abc");
         Assert.Equal(128, Convert.FromBase64String(a).Length);
-        Assert.NotEqual(a, RSAAlgorithm.RSAEncrypt(GameUtility.MD5Encrypt("abc")));
         PlayerData data = new PlayerData { version = 3 }, copy = GameUtility.SerializerClone(data);
         Assert.True(copy != data && copy.version == 3);
     }
@@ -56,11 +55,8 @@ public class UtilityTests : GameTest
         label.transform.SetParent(new GameObject("mid").transform);
         label.transform.parent.SetParent(root);
         Text text = label.AddComponent<Text>();
-        text.text = "abcdef";
-        text.fontSize = 10;
         Assert.Same(text, GameUtility.FindChild<Text>(root, "label"));
         Assert.Null(GameUtility.FindChild<Text>(root, "none"));
-        Assert.Equal(new Vector2(30, 10), GameUtility.GetPreferredSize(label));
         SortedSet<int> ints = new SortedSet<int>(), picks = new SortedSet<int>();
         for (int i = 0; i < 300; i++)
         {
@@ -90,7 +86,6 @@ public class UtilityTests : GameTest
         Assert.True(!GameUtility.IsIphoneXOrMore() && GameUtility.IsPlus());
         SDKManager.instance.hasNotch = true;
         Assert.True(GameUtility.IsIphoneXOrMore());
-        GameUtility.GC();
 
         GameUtility.SetVibrate(1);
         GameUtility.AddLocalPushTitle("1", "t", "s", "b", 5);

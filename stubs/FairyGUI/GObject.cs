@@ -133,7 +133,6 @@ namespace FairyGUI
 
         public Texture2D nativeTexture { get; private set; }
         public int width { get { return nativeTexture.width; } }
-        public int height { get { return nativeTexture.height; } }
     }
 
     public class EventContext

@@ -79,7 +79,6 @@ namespace FairyGUI
                     case "progress": obj = new GProgressBar(); break;
                     case "text": obj = new GTextField(); break;
                     case "image": obj = new GImage(); break;
-                    case "loader": obj = new GLoader(); break;
                     default: obj = new GComponent(); break;
                 }
                 obj.name = node.TryGetProperty("name", out value) ? value.GetString() : "";

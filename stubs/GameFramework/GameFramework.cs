@@ -88,7 +88,6 @@ namespace GameFramework.Resource
 {
     public enum ResourceMode
     {
-        Unspecified,
         Package,
         Updatable
     }

@@ -10,20 +10,13 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -77,7 +70,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
         public static void DeleteAll() { s_Values.Clear(); }
-        public static void Save() { }
         public static void SetInt(string key, int value) { s_Values[key] = value; }
         public static void SetFloat(string key, float value) { s_Values[key] = value; }
         public static void SetString(string key, string value) { s_Values[key] = value; }
@@ -95,7 +87,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
@@ -136,10 +127,6 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text))
-        {
-        }
-
         public TextAsset(byte[] bytes)
         {
             m_Bytes = bytes;
@@ -152,18 +139,12 @@ namespace UnityEngine
     // A bundle is the file it was loaded from; the stand-ins that read bundles (FairyGUI) read its bytes.
     public class AssetBundle : Object
     {
-        public string path { get; private set; }
         public byte[] bytes { get; private set; }
 
         public static AssetBundle LoadFromFile(string path)
         {
             if (!File.Exists(path)) return null;
-            return new AssetBundle { path = path, bytes = File.ReadAllBytes(path), name = Path.GetFileName(path) };
-        }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            m_Destroyed = true;
+            return new AssetBundle { bytes = File.ReadAllBytes(path), name = Path.GetFileName(path) };
         }
     }
 

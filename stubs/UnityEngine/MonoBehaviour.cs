@@ -117,7 +117,6 @@ namespace UnityEngine
         internal Func<bool> m_IsDone;
 
         public bool isDone { get { return m_IsDone == null || m_IsDone(); } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public sealed class Coroutine : YieldInstruction

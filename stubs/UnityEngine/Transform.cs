@@ -36,12 +36,6 @@ namespace UnityEngine
             set { m_LocalRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Quaternion rotation
         {
             get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
@@ -76,20 +70,10 @@ namespace UnityEngine
             m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
         }
 
-        public void Rotate(Vector3 eulers)
-        {
-            m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
-        }
-
         public Transform parent
         {
             get { return m_Parent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get { return m_Parent == null ? this : m_Parent.root; }
         }
 
         public int childCount { get { return m_Children.Count; } }

@@ -4,20 +4,12 @@ namespace UnityEngine
 {
     public sealed class GUILayoutOption
     {
-        internal readonly string m_Kind;
-        internal readonly float m_Value;
-
-        internal GUILayoutOption(string kind, float value)
-        {
-            m_Kind = kind;
-            m_Value = value;
-        }
     }
 
     public static class GUILayout
     {
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }
 }

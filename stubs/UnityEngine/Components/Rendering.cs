@@ -25,7 +25,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public int sortingOrder { get; set; }
-        public bool enabled { get; set; } = true;
     }
 
     public class Canvas : Behaviour

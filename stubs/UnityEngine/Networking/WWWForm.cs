@@ -15,11 +15,6 @@ namespace UnityEngine
             m_Fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
         public Dictionary<string, string> headers
         {
             get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }

@@ -1,38 +1,20 @@
 // Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent): Unity is served by no registry.
-// Listeners run in the order they were added; Invoke runs on a copy, so a listener may add or remove others.
+// Listeners run in the order they were added; Invoke runs on a copy, so a listener may add others.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public class UnityEvent
     {
         private readonly List<UnityAction> m_Calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
         public void Invoke()
         {
             foreach (UnityAction call in m_Calls.ToArray()) call();
-        }
-    }
-
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in m_Calls.ToArray()) call(arg0);
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI graphics and layout (Graphic, MaskableGraphic, Text, Image, CanvasScaler,
 // LayoutRebuilder, LayoutUtility): Unity is served by no registry. Nothing is drawn; a Text's preferred size
-// comes from its characters (half the font size wide, the font size high) and an Image's from its sprite.
+// comes from its characters (half the font size wide, the font size high).
 using System;
 using UnityEngine.EventSystems;
 
@@ -40,12 +40,6 @@ namespace UnityEngine.UI
             set { m_Text = value ?? ""; }
         }
 
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
-
         public virtual float preferredWidth
         {
             get
@@ -62,25 +56,15 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Image : MaskableGraphic, ILayoutElement
+    public class Image : MaskableGraphic
     {
-        private Sprite m_Sprite;
         private float m_FillAmount = 1f;
-
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
 
         public float fillAmount
         {
             get { return m_FillAmount; }
             set { m_FillAmount = Mathf.Clamp01(value); }
         }
-
-        public virtual float preferredWidth { get { return m_Sprite == null ? 0f : m_Sprite.rect.width; } }
-        public virtual float preferredHeight { get { return m_Sprite == null ? 0f : m_Sprite.rect.height; } }
     }
 
     public class CanvasScaler : UIBehaviour

@@ -9,8 +9,6 @@ namespace UnityEngine.UI
     {
         public Vector3 position;
         public Color32 color;
-
-        public static UIVertex simpleVert = new UIVertex { position = Vector3.zero, color = new Color32(255, 255, 255, 255) };
     }
 
     public class VertexHelper

@@ -31,18 +31,6 @@ namespace UnityEngine.UI
         private float m_MaxValue = 1f;
         private float m_Value;
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; this.value = m_Value; }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set { m_MaxValue = value; this.value = m_Value; }
-        }
-
         public float value
         {
             get { return m_Value; }
