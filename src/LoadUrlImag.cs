@@ -38,8 +38,8 @@ public class LoadUrlImag:MonoBehaviour
     public delegate void CallBack(Sprite sprite);
     /// <summary>
     /// Key is the url's MD5 as an int, the same in every run, and also names the PNG file, so the
-    /// memory cache and the disk cache share one key. On a memory hit the callback runs at once; otherwise it runs later, and only
-    /// on success.
+    /// memory cache and the disk cache share one key. On a memory hit the callback runs at once;
+    /// otherwise it runs later, and only on success.
     /// </summary>
     public void LoadRes(string url, CallBack callback)
     {
