@@ -44,6 +44,7 @@ public class CatTest : MonoBehaviour
         string destination = Application.persistentDataPath + "/onMobileSavedScreen.png";
         Debug.Log(destination);
         File.WriteAllBytes(destination, screenshot.EncodeToPNG());
+        Destroy(screenshot);
     }
     IEnumerator getScreenTexture(RectTransform rectT)
     {
@@ -60,11 +61,12 @@ public class CatTest : MonoBehaviour
 
         //对Byte存储成png文件
         byte[] imagebytes = texture.EncodeToPNG();
+        Destroy(texture);
         //写到路径中
-        File.WriteAllBytes(Application.dataPath + Time.time.ToString() + ".png", imagebytes);
-        Debug.Log(Application.dataPath + Time.time.ToString() + ".png");
+        File.WriteAllBytes(Application.dataPath + "/" + Time.time.ToString() + ".png", imagebytes);
+        Debug.Log(Application.dataPath + "/" + Time.time.ToString() + ".png");
         //直接开启文件路径
-        System.Diagnostics.Process.Start(Application.dataPath + Time.time.ToString() + ".png");
+        System.Diagnostics.Process.Start(Application.dataPath + "/" + Time.time.ToString() + ".png");
     }
 
     private void OnGUI()

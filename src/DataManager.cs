@@ -31,9 +31,9 @@ public class DataManager : SingletonCS<DataManager>
 
     public void LoadPlayerData()
     {
+        var path = Application.persistentDataPath + "/" + GameUtility.Encrypt("PlayerData") + ".bin";
         try
         {
-            var path = Application.persistentDataPath + "/" + GameUtility.Encrypt("PlayerData") + ".bin";
             BinaryFormatter bf = new BinaryFormatter();
             using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite))
             {
@@ -41,7 +41,8 @@ public class DataManager : SingletonCS<DataManager>
                 stream.Dispose();
             }
         }
-        catch (System.Exception)
+        // Only a new, empty save starts afresh; an unreadable one throws and is kept, so no later save writes over it.
+        catch (System.Exception) when (new FileInfo(path).Length == 0)
         {
             Player.data = new PlayerData();
         }

@@ -123,7 +123,7 @@ public static class GameUtility
 
     public static void DOLocalRotate(Transform tran, Vector3 rato, float duration, bool isLoop, Action callback)
     {
-        tran.DOLocalRotate(rato, duration).SetLoops(-1, LoopType.Incremental).SetEase(Ease.Linear).OnComplete(() =>
+        tran.DOLocalRotate(rato, duration).SetLoops(isLoop ? -1 : 1, LoopType.Incremental).SetEase(Ease.Linear).OnComplete(() =>
         {
             if (callback != null) callback();
         });

@@ -94,7 +94,7 @@ public class Segment
     public Segment(Segment parent_, float len_, float angle_)
     {
         obj = GameObject.Instantiate<GameObject>(parent_.obj);
-        obj.transform.parent = parent_.obj.transform;
+        obj.transform.parent = parent_.obj.transform.parent;
         a = new Vector2(parent_.b.x,parent_.b.y);
         this.len = len_;
         this.angle = angle_;

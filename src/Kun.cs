@@ -53,7 +53,7 @@ public class Kun : MonoBehaviour
     public void HideAndShowAnimation()
     {
         Vector3 curLocalPostion = this.transform.localPosition;
-        var test = transform.DOLocalMove(new Vector3(1000f, this.transform.position.y, this.transform.position.z), 10f);
+        var test = transform.DOLocalMove(new Vector3(1000f, this.transform.localPosition.y, this.transform.localPosition.z), 10f);
         test.OnComplete(() => { 
             this.transform.localPosition = new Vector3(-1000f, 0f, 0f);
             transform.DOLocalMove(curLocalPostion, 8f);

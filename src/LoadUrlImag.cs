@@ -87,8 +87,7 @@ public class LoadUrlImag:MonoBehaviour
         int height = 32;
         if (!wr.isNetworkError)
         {
-            Texture2D tex = new Texture2D(width, height);
-            tex = texD1.texture;
+            Texture2D tex = texD1.texture;
             Debug.Log("tex =  " + tex.GetInstanceID());
             var ssprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             model.sprite = ssprite;
@@ -108,10 +107,11 @@ public class LoadUrlImag:MonoBehaviour
         {
             Debug.Log("wr.isNetworkError =  " + wr.error);
         }
+        wr.Dispose();
     }
     /// <summary>
-    /// Writes the PNG to disk before the sprite is made, so the next run finds the file. On network
-    /// error there is no file and no callback.
+    /// Writes the PNG to disk before the sprite is made, so the next run finds the file. On a network
+    /// or HTTP error there is no file and no callback.
     /// </summary>
     IEnumerator DownSprite(string mUrl, int pngNameHash, LoadModel model)
     {
@@ -121,10 +121,9 @@ public class LoadUrlImag:MonoBehaviour
         yield return wr.SendWebRequest();
         int width = 32;
         int height = 32;
-        if (!wr.isNetworkError)
+        if (!wr.isNetworkError && !wr.isHttpError)
         {
-            Texture2D tex = new Texture2D(width, height);
-            tex = texD1.texture;
+            Texture2D tex = texD1.texture;
 
 
             //缓存
@@ -144,6 +143,7 @@ public class LoadUrlImag:MonoBehaviour
                 model.mCallBack(ssprite);
             }
         }
+        wr.Dispose();
     }
 
 }

@@ -166,7 +166,7 @@ public class LuaWebMgr : SingletonCS<LuaWebMgr>
     {
 		WebRequestSuccessEventArgs ne = (WebRequestSuccessEventArgs)e;
         // Replies whose user data is not a string id came from other senders and are ignored.
-        if (ne.UserData.GetType() != typeof(string)) {
+        if (!(ne.UserData is string)) {
             return;
         }
         string id = (string)ne.UserData;
@@ -175,10 +175,14 @@ public class LuaWebMgr : SingletonCS<LuaWebMgr>
         isReq = false;
         byte[] result = ne.GetWebResponseBytes();
         string json = Encoding.UTF8.GetString(result);
-        // This path returns before the queue is advanced.
+        // An empty reply reaches no Lua handler, but the queue still moves on.
         if (string.IsNullOrEmpty(json) || json == "null")
         {
             Debug.LogError("web返回为空：" + id);
+            if (m_queue.Count > 0) {
+                LuaWebRequest web = m_queue.Dequeue();
+                AddWebMsg(web.m_id, web.m_url, web.m_request);
+            }
             return;
         }
         string data = Encoding.UTF8.GetString(result);
@@ -193,7 +197,7 @@ public class LuaWebMgr : SingletonCS<LuaWebMgr>
 
         FireMessage.Call(id, info);
 
-        // Queued requests are sent one per success reply, in first-in, first-out order.
+        // Queued requests are sent one per reply or failure, in first-in, first-out order.
         if (m_queue.Count > 0) {
             LuaWebRequest web = m_queue.Dequeue();
             AddWebMsg(web.m_id, web.m_url, web.m_request);
@@ -203,8 +207,15 @@ public class LuaWebMgr : SingletonCS<LuaWebMgr>
 	private void OnWebRequestFailure(object sender, GameEventArgs e)
 	{
 		WebRequestFailureEventArgs ne = (WebRequestFailureEventArgs)e;
-        // Every failure clears the in-flight flag, but does not send a queued request.
+        // Failures of other senders (no string id) leave the request in flight alone.
+        if (!(ne.UserData is string))
+            return;
+        // A failure of this manager's request clears the in-flight flag and sends the next queued one.
         isReq = false;
+        if (m_queue.Count > 0) {
+            LuaWebRequest web = m_queue.Dequeue();
+            AddWebMsg(web.m_id, web.m_url, web.m_request);
+        }
         // Only failures carrying this manager as user data clear CurReqData.
         if (ne.UserData != this)
             return;

@@ -253,6 +253,7 @@ public class ResLoading : MonoBehaviour
             nTextureDic.Add(url, NTexture.Empty);//empty防止重复访问接口
             Debug.Log("加载网络图片失败：" + url);
         }
+        www.Dispose();
     }
 
     IEnumerator WaitToSetTexture(GLoader loader, string url)

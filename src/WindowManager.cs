@@ -81,7 +81,7 @@ public class WindowManager : MonoBehaviour, PreloadInterFace
         int loadedResCount = 0;
         ResourceManager.Load(AssetUtility.GetConfig("UIPath"), (obj) =>
         {
-            string[] str = (obj as TextAsset).text.Split(new string[] { "\n" }, StringSplitOptions.None);
+            string[] str = (obj as TextAsset).text.Split(new string[] { "\n", "\r" }, StringSplitOptions.RemoveEmptyEntries);
             int allCount = str.Length;
             maxResCount = allCount;
             for (int i = 0; i < str.Length; i++)

@@ -16,6 +16,8 @@ public class DataTests : GameTest
     [Fact]
     public void WindowsLoadThenOpenReuseFindHideAndClose()
     {
+        // A window list with line ends and a blank line at its end.
+        File.AppendAllText(Path.Combine(CopyAssets(), "Configs", "UIPath.txt"), "\r\n\r\n");
         LoadingScene scene = Start();
         Assert.Equal("100%", scene.Describe());
         WindowBase main = WindowManager.GetWindow("GameMainWindow");
@@ -62,7 +64,11 @@ public class DataTests : GameTest
         data.LoadPlayerData();
 
         Assert.Equal(6, Player.data.version);
-        File.WriteAllText(Path.Combine(Persistent, GameUtility.Encrypt("PlayerData") + ".bin"), "bad");
+        string save = Path.Combine(Persistent, GameUtility.Encrypt("PlayerData") + ".bin");
+        File.WriteAllText(save, "bad");
+        Assert.ThrowsAny<System.Exception>(() => data.LoadPlayerData());
+        Assert.Equal("bad", File.ReadAllText(save));
+        File.Delete(save);
         data.LoadPlayerData();
         Assert.Equal(0, Player.data.version);
     }

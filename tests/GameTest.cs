@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -57,6 +59,29 @@ public abstract class GameTest : IDisposable
     protected static object Static(Type type, string name)
     {
         return type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(null);
+    }
+
+    // A copy of the repository's Assets folder, made the packaged one, for the test to change.
+    protected string CopyAssets()
+    {
+        string data = Persistent + "-data/Assets";
+        foreach (string file in Directory.GetFiles(EngineHost.DataPath, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(data, Path.GetRelativePath(EngineHost.DataPath, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        return EngineHost.DataPath = data;
+    }
+
+    // A free loopback address for a test's own HTTP server.
+    protected static string Url()
+    {
+        TcpListener t = new TcpListener(IPAddress.Loopback, 0);
+        t.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)t.LocalEndpoint).Port + "/";
+        t.Stop();
+        return url;
     }
 
     protected static bool Run(Func<bool> done, float seconds = 10f)

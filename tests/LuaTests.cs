@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using FairyGUI;
@@ -33,15 +32,6 @@ public class LuaTests : GameTest
         Directory.CreateDirectory(Path.GetDirectoryName(P(file)));
         File.WriteAllText(P("abVersion.txt"), version);
         File.WriteAllText(P(file), text);
-    }
-
-    private static string Url()
-    {
-        TcpListener t = new TcpListener(IPAddress.Loopback, 0);
-        t.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)t.LocalEndpoint).Port + "/";
-        t.Stop();
-        return url;
     }
 
     // J5
@@ -119,16 +109,8 @@ public class LuaTests : GameTest
     public void AMissingScriptIsLoggedAndTheRestStillLoads()
     {
         // Package mode reads the packaged assets only: a copy of them whose list names a missing script.
-        string data = Persistent + "-data/Assets";
-        foreach (string file in Directory.GetFiles(EngineHost.DataPath, "*", SearchOption.AllDirectories))
-        {
-            string copy = Path.Combine(data, Path.GetRelativePath(EngineHost.DataPath, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(copy));
-            File.Copy(file, copy);
-        }
-        string list = Path.Combine(data, "Configs", "LuaPath.txt");
+        string list = Path.Combine(CopyAssets(), "Configs", "LuaPath.txt");
         File.WriteAllText(list, "Assets/Art/Lua/Gone.lua.txt\r\n" + File.ReadAllText(list));
-        EngineHost.DataPath = data;
         Boot();
         Assert.Contains(Logs, l => l.StartsWith("Error: 资源加载失败") && l.EndsWith("Gone.lua.txt"));
         Assert.ThrowsAny<Exception>(() => lua.LoadString("require 'Gone'"));
@@ -160,7 +142,7 @@ public class LuaTests : GameTest
     }
 
     [Fact]
-    public void FailuresAndEmptyRepliesFreeTheSenderAndOtherRepliesAreIgnored()
+    public void FailuresAndEmptyRepliesSendTheNextQueuedRequestAndOtherRepliesAreIgnored()
     {
         string url = Url();
         HttpListener http = new HttpListener();
@@ -184,13 +166,12 @@ public class LuaTests : GameTest
             Dictionary<string, string> none = new();
             web.AddWebMsg("f", "http://127.0.0.1:9/", none);
             web.AddWebMsg("q", url + "null", none);
-            Assert.True(Run(() => events == 1));
-            web.AddWebMsg("e", url, none);
             Assert.True(Run(() => events == 2));
+            web.AddWebMsg("e", url, none);
             web.AddWebMsg("n", url + "null", none);
             GameEntry.WebRequest.AddWebRequest(url + "null", new WWWForm(), 5);
-            Assert.True(Run(() => events == 4));
-            Assert.Equal(new[] { "Error: web返回为空：e", "Error: web返回为空：n" }, Logs.FindAll(l => l.StartsWith("Error") || l.StartsWith("Exception")));
+            Assert.True(Run(() => events == 5));
+            Assert.Equal(new[] { "Error: web返回为空：q", "Error: web返回为空：e", "Error: web返回为空：n" }, Logs.FindAll(l => l.StartsWith("Error") || l.StartsWith("Exception")));
         }
         finally
         {

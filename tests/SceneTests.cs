@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,7 +49,8 @@ public class SceneTests : GameTest
         Equal(6, r.sortingOrder);
         True(Run(() => Logs.Contains("Log: Animator.SetTrigger sp on n")));
         InRange(Time.time, 5f, 10.3f);
-        True(n == 1 && !rain.activeSelf && root.transform.position == Vector3.zero && (ik.segments[19].b - new Vector2(5, 5)).sqrMagnitude < 0.01f);
+        True(n == 1 && !rain.activeSelf && root.transform.position == Vector3.zero && (ik.segments[19].b - new Vector2(5, 5)).sqrMagnitude < 0.01f
+            && ik.segments[19].obj.transform.position == new Vector3(ik.segments[19].a.x, ik.segments[19].a.y, 0));
     }
 
     // J19
@@ -68,12 +70,12 @@ public class SceneTests : GameTest
         var r = (RectTransform)cat.transform;
         r.sizeDelta = new Vector2(200, 100);
         cat.OnShowTexture(r);
-        EngineHost.DataPath = Persistent + "/d";
+        EngineHost.DataPath = Directory.CreateDirectory(Persistent + "/d").FullName;
         cat.StartCoroutine((IEnumerator)typeof(CatTest).GetMethod("getScreenTexture", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(cat, new[] { r }));
         Frames(1);
         Contains("Log: x:-150, y:-75, width:300, height:150", Logs);
         True(File.Exists(Persistent + "/onMobileSavedScreen.png"));
-        Single(Directory.GetFiles(Persistent, "d*.png"));
+        Single(Directory.GetFiles(Persistent + "/d", "*.png"));
     }
 
     // J20
@@ -95,5 +97,17 @@ public class SceneTests : GameTest
         l.LoadRes(src, s => a = null);
         Frames(30);
         NotNull(a);
+
+        // An HTTP error page, even one holding an image, is neither cached nor handed on.
+        string web = Url();
+        var http = new HttpListener();
+        http.Prefixes.Add(web);
+        http.Start();
+        bool served = false;
+        http.GetContextAsync().ContinueWith(t => { t.Result.Response.StatusCode = 404; t.Result.Response.Close(new Texture2D(4, 2).EncodeToPNG(), false); served = true; });
+        l.LoadRes(web, s => a = null);
+        True(Run(() => served));
+        False(Run(() => a == null || File.Exists(Persistent + "/" + Convert.ToInt32(GameUtility.MD5Encrypt(web).Substring(0, 8), 16) + ".png"), 0.5f));
+        http.Stop();
     }
 }

@@ -20,7 +20,7 @@ public class TweenTests : GameTest
     {
         int n = 0;
         Action cb = () => n++;
-        RectTransform[] r = Enumerable.Range(0, 16).Select(i => Add<Image>().rectTransform).ToArray();
+        RectTransform[] r = Enumerable.Range(0, 17).Select(i => Add<Image>().rectTransform).ToArray();
         var img = r[0].GetComponent<Image>();
         DOLocalRotate(r[1], V, 1, cb);
         DoLocalPath(r[2], new[] { Vector3.one, V }, 1, cb);
@@ -37,14 +37,15 @@ public class TweenTests : GameTest
         AnchorePosTo(r[11], 4, 1);
         AnchorePosToWithCB(r[12], 4, 1, cb);
         DOLocalRotate(r[14], V, 1, true, cb);
+        DOLocalRotate(r[16], V, 1, false, cb);
         DoEaseMove(r[15], V, 1, true, 1, cb, true);
         DoMove(r[13], V, 1, true, cb);
         ClearTween(r[13]);
         Frames(25, 0.1f);
 
-        Equal(12, n);
+        Equal(13, n);
         Equal(1f, img.fillAmount - img.color.a);
-        All(new[] { r[1].localEulerAngles, r[2].position, r[3].localScale, r[5].position, r[6].position,
+        All(new[] { r[1].localEulerAngles, r[16].localEulerAngles, r[2].position, r[3].localScale, r[5].position, r[6].position,
             r[7].position, r[8].position, r[15].position * 2 }, a => Equal(V, a));
         Equal(Vector3.one, r[4].localScale + r[9].localEulerAngles + r[10].position + r[13].position);
         Equal(new Vector2(0, 8), r[11].anchoredPosition + r[12].anchoredPosition);

@@ -102,25 +102,36 @@ public class UpdateTests : GameTest
         Assert.Equal(expected == "optional", Run(() => ProcedureUpdateResource.m_UpdateAllComplete, expected == "optional" ? 10f : 0.5f));
     }
 
-    // J3: the optional prompt's cancel checks and downloads resources, a failing file is retried, then
-    // the preload reads the downloaded table.
+    // J3: the optional prompt's cancel checks and downloads resources. A file failing all its tries keeps the
+    // game on the restart dialog; its retry downloads what is left, then the preload reads the downloaded table.
     [Fact]
     public void ResourceUpdateDownloadsFilesAndPreloadUsesThem()
     {
-        string table = "Assets/Tables/level_table.json";
+        string table = "Assets/Tables/level_table.json", android = cdn + "apk/townFarm/Android/";
         string json = "{\"mlevel_tables\":[{\"Id\":7,\"lv_exp\":1.0}]}";
-        File.WriteAllText(cdn + "apk/townFarm/Android/resourcelist.json", "[{\"name\":\"" + table + "\",\"length\":" + json.Length
-            + ",\"hash\":\"" + Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(json))) + "\"},{\"name\":\"Assets/x.txt\",\"length\":" + json.Length + ",\"hash\":\"00\"}]");
-        Directory.CreateDirectory(cdn + "apk/townFarm/Android/Assets/Tables");
-        File.WriteAllText(cdn + "apk/townFarm/Android/" + table, json);
+        Func<string, string, string> entry = (name, hash) => "{\"name\":\"" + name + "\",\"length\":" + json.Length + ",\"hash\":\"" + hash + "\"}";
+        string md5 = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(Encoding.UTF8.GetBytes(json))), good = entry(table, md5);
+        File.WriteAllText(android + "resourcelist.json", "[" + good + "," + entry("Assets/x.txt", "00") + "]");
+        Directory.CreateDirectory(android + "Assets/Tables");
+        File.WriteAllText(android + table, json);
         Transform update = Launch("1.0.5", "1.0.0", "1.1.0");
         Click(update, "resUpdate/bottomBg/btn/btn_cancel");
 
-        Assert.True(Run(() => ProcedureUpdateResource.m_UpdateAllComplete));
+        GameObject restart = ResLoading.instance.RestartGO;
+        Assert.True(Run(() => restart.activeSelf));
+        Assert.False(ProcedureUpdateResource.m_UpdateAllComplete);
         Assert.Equal(0.5f, update.Find("resUpdate/bottomBg/btn/Slider").GetComponent<Slider>().value);
         Assert.Equal("50%", update.Find("resUpdate/bottomBg/btn/Slider/lbl_progress").GetComponent<Text>().text);
         Assert.Equal("正在更新资源…(" + json.Length + " Bytes/" + 2 * json.Length + " Bytes)", scene.Panel.ui.GetChild("text").asTextField.text);
         Assert.Equal(new[] { "1.", "2.", "3." }, Logs.Where(l => l.StartsWith("Error: Update resource Assets/x.txt failure")).Select(l => l.Substring(l.Length - 2)));
+
+        File.WriteAllText(android + "Assets/x.txt", json);
+        File.WriteAllText(android + "resourcelist.json", "[" + good + "," + entry("Assets/x.txt", md5) + "]");
+        Click(restart.transform, "restartUpdate/btnCancel");
+        Assert.True(Run(() => Prompt() != null));
+        Click(Prompt(), "resUpdate/bottomBg/btn/btn_cancel");
+        Assert.True(Run(() => ProcedureUpdateResource.m_UpdateAllComplete));
+        Assert.Equal("正在更新资源…(" + json.Length + " Bytes/" + json.Length + " Bytes)", scene.Panel.ui.GetChild("text").asTextField.text);
         Assert.True(Run(() => scene.Done));
         Assert.Equal(json, File.ReadAllText(Path.Combine(Persistent, table)));
         Assert.Equal(7, DataManager.Instance.levelTableData.Single().Id);

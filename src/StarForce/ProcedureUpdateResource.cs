@@ -232,6 +232,7 @@ namespace StarForce
                 btnCancelTran.gameObject.SetActive(true);
                 btnRestartTran.localPosition = new Vector3(210, -95, 0);
             }
+                btnCancel.onClick.RemoveAllListeners();
                 btnCancel.onClick.AddListener(() =>
                 {
                     restartGo.transform.gameObject.SetActive(false);
@@ -240,6 +241,7 @@ namespace StarForce
               
        
 
+            btnRestart.onClick.RemoveAllListeners();
             btnRestart.onClick.AddListener(() =>
             {
                 Debug.Log("重启游戏");
@@ -322,6 +324,13 @@ namespace StarForce
         {
             GameEntry.Resource.UpdateResources((result) => 
             {
+                // A file still failed after its retries: keep the old version and offer retry or restart.
+                if (!result)
+                {
+                    m_UpdateLengthData.Clear();
+                    RestartLoad();
+                    return;
+                }
                 //更新完成将最新的版本号存入
                 PlayerPrefs.SetFloat("curResVersion", maxResVersion);
                 if (updateGo)

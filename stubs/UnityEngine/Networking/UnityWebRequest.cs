@@ -131,6 +131,7 @@ namespace UnityEngine.Networking
         public long responseCode { get { return m_Transfer?.responseCode ?? 0; } }
         public float downloadProgress { get { return m_Transfer?.progress ?? 0f; } }
         public bool isNetworkError { get { return m_Transfer?.networkError == true; } }
+        public bool isHttpError { get { return responseCode >= 400; } }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

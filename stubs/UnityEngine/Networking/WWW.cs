@@ -3,7 +3,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         private readonly WebTransfer m_Transfer;
         private Texture2D m_Texture;
@@ -16,6 +16,11 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !isDone; } }
         public bool isDone { get { return m_Transfer.isDone; } }
         public string error { get { return m_Transfer.error; } }
+
+        public void Dispose()
+        {
+            m_Transfer.Abort();
+        }
 
         // As in Unity, bytes that are no image give an 8x8 texture.
         public Texture2D texture

@@ -12,6 +12,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
 
+        public void RemoveAllListeners() { m_Calls.Clear(); }
+
         public void Invoke()
         {
             foreach (UnityAction call in m_Calls.ToArray()) call();
