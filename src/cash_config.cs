@@ -23,7 +23,7 @@ public class cash_configSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mcash_configs)
 		{
-			Data.Add(i as cash_config);
+			Data.Add(i);
 		}
 	}
 

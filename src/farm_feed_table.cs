@@ -20,7 +20,7 @@ public class farm_feed_tableSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mfarm_feed_tables)
 		{
-			Data.Add(i as farm_feed_table);
+			Data.Add(i);
 		}
 	}
 

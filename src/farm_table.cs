@@ -25,7 +25,7 @@ public class farm_tableSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mfarm_tables)
 		{
-			Data.Add(i as farm_table);
+			Data.Add(i);
 		}
 	}
 

@@ -17,7 +17,7 @@ public class level_tableSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mlevel_tables)
 		{
-			Data.Add(i as level_table);
+			Data.Add(i);
 		}
 	}
 

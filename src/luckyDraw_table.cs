@@ -21,7 +21,7 @@ public class luckyDraw_tableSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mluckyDraw_tables)
 		{
-			Data.Add(i as luckyDraw_table);
+			Data.Add(i);
 		}
 	}
 

@@ -21,7 +21,7 @@ public class plot_tableSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mplot_tables)
 		{
-			Data.Add(i as plot_table);
+			Data.Add(i);
 		}
 	}
 

@@ -19,7 +19,7 @@ public class task_active_reward_tableSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mtask_active_reward_tables)
 		{
-			Data.Add(i as task_active_reward_table);
+			Data.Add(i);
 		}
 	}
 

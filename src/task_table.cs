@@ -21,7 +21,7 @@ public class task_tableSerialize : TableDataBase
 		Data.Clear();
 		foreach (var i in mtask_tables)
 		{
-			Data.Add(i as task_table);
+			Data.Add(i);
 		}
 	}
 
