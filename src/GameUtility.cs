@@ -29,15 +29,15 @@ public static class GameUtility
 
     public static Transform FindChild(Transform parent, string childName)
     {
-        var j = parent.transform.Find(childName);
-        if (!j)
+        var child = parent.Find(childName);
+        if (!child)
             for (var i = 0; i < parent.childCount; i++)
             {
-                j = FindChild(parent.GetChild(i), childName);
-                if (j != null) return j;
+                child = FindChild(parent.GetChild(i), childName);
+                if (child != null) return child;
             }
         else
-            return j;
+            return child;
 
         return null;
     }
@@ -113,17 +113,17 @@ public static class GameUtility
         return MD5Encrypt(sign).ToUpper();
     }
 
-    public static void DOLocalRotate(Transform tran, Vector3 rato, float duration, Action callback)
+    public static void DOLocalRotate(Transform tran, Vector3 rotation, float duration, Action callback)
     {
-        tran.DOLocalRotate(rato, duration).OnComplete(() =>
+        tran.DOLocalRotate(rotation, duration).OnComplete(() =>
         {
             if (callback != null) callback();
         });
     }
 
-    public static void DOLocalRotate(Transform tran, Vector3 rato, float duration, bool isLoop, Action callback)
+    public static void DOLocalRotate(Transform tran, Vector3 rotation, float duration, bool isLoop, Action callback)
     {
-        tran.DOLocalRotate(rato, duration).SetLoops(isLoop ? -1 : 1, LoopType.Incremental).SetEase(Ease.Linear).OnComplete(() =>
+        tran.DOLocalRotate(rotation, duration).SetLoops(isLoop ? -1 : 1, LoopType.Incremental).SetEase(Ease.Linear).OnComplete(() =>
         {
             if (callback != null) callback();
         });
@@ -147,7 +147,7 @@ public static class GameUtility
         return false;
     }
 
-    public static void DoLocalScale(Transform tran, Vector3 scale, float duration, int easeType = 0, int count = -1,
+    public static void DoLocalScale(Transform tran, Vector3 scale, float duration, int easeType = (int) Ease.Unset, int count = -1,
         Action callback = null)
     {
         tran.DOScale(scale, duration).SetLoops(count, LoopType.Yoyo).SetEase((Ease) easeType).OnComplete(() =>
@@ -299,22 +299,21 @@ public static class GameUtility
 
     #endregion
 
-    public static void DoEaseMove(Transform tran, Vector3 endValue, float duration, bool isLocal, int idx = 1,
+    public static void DoEaseMove(Transform tran, Vector3 endValue, float duration, bool isLocal, int easeType = (int) Ease.Linear,
         Action callback = null, bool isLoop = false)
     {
         if (isLocal)
         {
             if (isLoop)
             {
-                var hhh = tran.DOLocalMove(endValue, duration).SetEase((Ease) idx).OnComplete(() =>
+                tran.DOLocalMove(endValue, duration).SetEase((Ease) easeType).OnComplete(() =>
                 {
                     if (callback != null) callback();
-                });
-                hhh.SetLoops(-1, LoopType.Restart);
+                }).SetLoops(-1, LoopType.Restart);
             }
             else
             {
-                tran.DOLocalMove(endValue, duration).SetEase((Ease) idx).OnComplete(() =>
+                tran.DOLocalMove(endValue, duration).SetEase((Ease) easeType).OnComplete(() =>
                 {
                     if (callback != null) callback();
                 });
@@ -324,15 +323,14 @@ public static class GameUtility
         {
             if (isLoop)
             {
-                var hhh = tran.DOMove(endValue, duration).SetEase((Ease) idx).OnComplete(() =>
+                tran.DOMove(endValue, duration).SetEase((Ease) easeType).OnComplete(() =>
                 {
                     if (callback != null) callback();
-                });
-                hhh.SetLoops(-1, LoopType.Restart);
+                }).SetLoops(-1, LoopType.Restart);
             }
             else
             {
-                tran.DOMove(endValue, duration).SetEase((Ease) idx).OnComplete(() =>
+                tran.DOMove(endValue, duration).SetEase((Ease) easeType).OnComplete(() =>
                 {
                     if (callback != null) callback();
                 });
@@ -410,36 +408,31 @@ public static class GameUtility
         Debug.Log("android 呼起 qq 成功~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~");
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); // 引用unity库里的jar
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        var result = jo.Call<bool>("joinQQGroup", androidKey);
-        return result;
+        return jo.Call<bool>("joinQQGroup", androidKey);
     }
 
     public static string getUpid()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.bytedance.android.UnionApplication");
-        var result = jc.CallStatic<string>("getUpid", GetActivity());
-        return result;
+        return jc.CallStatic<string>("getUpid", GetActivity());
     }
 
     public static string getPhoneOAID()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.galletor.hlnc.idUtils.DevicesUtil");
-        var result = jc.CallStatic<string>("GetOAID", GetActivity());
-        return result;
+        return jc.CallStatic<string>("GetOAID", GetActivity());
     }
 
     public static string getPhoneIMEI()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.galletor.hlnc.idUtils.DevicesUtil");
-        var result = jc.CallStatic<string>("GetIMEI", GetActivity());
-        return result;
+        return jc.CallStatic<string>("GetIMEI", GetActivity());
     }
 
     public static string getANDROID_ID()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.galletor.hlnc.idUtils.DevicesUtil");
-        var result = jc.CallStatic<string>("getAndroidId", GetActivity());
-        return result;
+        return jc.CallStatic<string>("getAndroidId", GetActivity());
     }
 
     #endregion
@@ -451,8 +444,7 @@ public static class GameUtility
 
     public static string getShortName(string name, string delete)
     {
-        name = name.Replace(delete, "");
-        return name;
+        return name.Replace(delete, "");
     }
 
     /// <summary>
@@ -552,9 +544,7 @@ public static class GameUtility
             new System.Security.Cryptography.RSACryptoServiceProvider();
         rsaProvider.FromXmlString(xmlKey);
         var bb = Encoding.UTF8.GetBytes(content);
-        var temp_bb = rsaProvider.Encrypt(bb, false); //对明文进行加密 
-        var temp_sign = Convert.ToBase64String(temp_bb);
-        return temp_sign;
+        return Convert.ToBase64String(rsaProvider.Encrypt(bb, false)); //对明文进行加密
       
     }
 

@@ -12,51 +12,50 @@ public class Kun : MonoBehaviour
 
     public void SpwanAnimationForHongbaoKun(int duration)
     {
-        GameObject _actionButton = GameObject.Find("KunPostion");
+        GameObject kunPosition = GameObject.Find("KunPostion");
         GameObject hongbaoPosition = GameObject.Find("HunBaoKunPostion");
         this.transform.GetComponent<Renderer>().sortingOrder = 90;
-        for (int idx = 0; idx < _actionButton.transform.childCount; idx++)
+        for (int idx = 0; idx < kunPosition.transform.childCount; idx++)
         {
-            _actionButton.transform.GetChild(idx).gameObject.SetActive(false);
+            kunPosition.transform.GetChild(idx).gameObject.SetActive(false);
         }
-        var test = transform.DOMove(new Vector3(hongbaoPosition.transform.position.x, hongbaoPosition.transform.position.y, hongbaoPosition.transform.position.z), (float)duration);
-        this.transform.DOScale(1, (float)(duration - 5));
-        test.OnComplete(() => { 
-            for (int idx = 0; idx < _actionButton.transform.childCount; idx++)
+        var move = transform.DOMove(hongbaoPosition.transform.position, duration);
+        this.transform.DOScale(1, duration - 5);
+        move.OnComplete(() => { 
+            for (int idx = 0; idx < kunPosition.transform.childCount; idx++)
             {
-                _actionButton.transform.GetChild(idx).gameObject.SetActive(true);
+                kunPosition.transform.GetChild(idx).gameObject.SetActive(true);
             }
             GameObject.Destroy(this.gameObject);
         });
-        this.transform.parent = _actionButton.transform.parent;
+        this.transform.parent = kunPosition.transform.parent;
     }
 
     public void SpwanAnimation(int duration, CallBack callback)
     {
-        GameObject _actionButton = GameObject.Find("KunPostion");
+        GameObject kunPosition = GameObject.Find("KunPostion");
         mCallBack = callback;
         this.transform.GetComponent<Renderer>().sortingOrder = 90;
-        for (int idx = 0; idx < _actionButton.transform.childCount; idx++)
+        for (int idx = 0; idx < kunPosition.transform.childCount; idx++)
         {
-            GameObject.Destroy(_actionButton.transform.GetChild(idx).gameObject);
+            GameObject.Destroy(kunPosition.transform.GetChild(idx).gameObject);
         }
 
-        var test = transform.DOMove(new Vector3(_actionButton.transform.position.x, _actionButton.transform.position.y, _actionButton.transform.position.z), (float)duration);
-        this.transform.DOScale(1, (float)duration).OnComplete(() => { 
+        transform.DOMove(kunPosition.transform.position, duration);
+        this.transform.DOScale(1, duration).OnComplete(() => { 
             this.transform.GetComponent<Renderer>().sortingOrder = 89;
             Debug.Log("SpwanAnimation OnComplete");
             mCallBack();
         });
-        this.transform.parent = _actionButton.transform;
+        this.transform.parent = kunPosition.transform;
     }
 
     public void HideAndShowAnimation()
     {
-        Vector3 curLocalPostion = this.transform.localPosition;
-        var test = transform.DOLocalMove(new Vector3(1000f, this.transform.localPosition.y, this.transform.localPosition.z), 10f);
-        test.OnComplete(() => { 
+        Vector3 curLocalPosition = this.transform.localPosition;
+        transform.DOLocalMove(new Vector3(1000f, this.transform.localPosition.y, this.transform.localPosition.z), 10f).OnComplete(() => { 
             this.transform.localPosition = new Vector3(-1000f, 0f, 0f);
-            transform.DOLocalMove(curLocalPostion, 8f);
+            transform.DOLocalMove(curLocalPosition, 8f);
         });
     }
     public delegate void CallBack();

@@ -44,53 +44,51 @@ public class LoadUrlImag:MonoBehaviour
     public void LoadRes(string url, CallBack callback)
     {
         //url的hashcode,也就是下次加载的模型Key
-        var tmpHash = System.Convert.ToInt32(GameUtility.MD5Encrypt(url).Substring(0, 8), 16);
+        var urlHash = System.Convert.ToInt32(GameUtility.MD5Encrypt(url).Substring(0, 8), 16);
         //是否已经加载过
-        if (modelDIc.ContainsKey(tmpHash))
+        if (modelDIc.ContainsKey(urlHash))
         {
             Debug.Log("字典里有，从字典取");
-            LoadModel tmpModel;
-            modelDIc.TryGetValue(tmpHash, out tmpModel);
-            callback(tmpModel.sprite);
+            LoadModel model;
+            modelDIc.TryGetValue(urlHash, out model);
+            callback(model.sprite);
         }
         else
         {
             Debug.Log("字典里无，创建");
-            var tmpLoadModel = new LoadModel();
-            tmpLoadModel.urlHash = tmpHash;
-            tmpLoadModel.mCallBack = callback;
+            var loadModel = new LoadModel();
+            loadModel.urlHash = urlHash;
+            loadModel.mCallBack = callback;
 
             // Example: a hash of -12345 gives persistentDataPath + "/-12345.png".
-            string pngName = Application.persistentDataPath + "/" + tmpHash + ".png";
+            string pngName = Application.persistentDataPath + "/" + urlHash + ".png";
             Debug.Log("pngName = " + pngName);
             //去本地取
             if (!File.Exists(pngName))
             {
                 Debug.Log("无缓存，取网络");
-                StartCoroutine(DownSprite(url, tmpHash, tmpLoadModel));
+                StartCoroutine(DownSprite(url, urlHash, loadModel));
             }
             else
             {
                 Debug.Log("有缓存，取本地 ");
-                StartCoroutine(DownSpriteLocal(pngName, tmpHash, tmpLoadModel));
+                StartCoroutine(DownSpriteLocal(pngName, urlHash, loadModel));
             }
         }
     }
 
-    IEnumerator DownSpriteLocal(string mUrl, int pngNameHash, LoadModel model)
+    IEnumerator DownSpriteLocal(string path, int pngNameHash, LoadModel model)
     {
-        UnityWebRequest wr = new UnityWebRequest("file:///" + mUrl);
-        DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
-        wr.downloadHandler = texD1;
+        UnityWebRequest wr = new UnityWebRequest("file:///" + path);
+        DownloadHandlerTexture textureHandler = new DownloadHandlerTexture(true);
+        wr.downloadHandler = textureHandler;
         yield return wr.SendWebRequest();
-        int width = 32;
-        int height = 32;
         if (!wr.isNetworkError)
         {
-            Texture2D tex = texD1.texture;
+            Texture2D tex = textureHandler.texture;
             Debug.Log("tex =  " + tex.GetInstanceID());
-            var ssprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            model.sprite = ssprite;
+            var sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            model.sprite = sprite;
             // Two loads of one URL started before either finishes both get here, and Add would
             // throw on the second.
             if (!modelDIc.ContainsKey(pngNameHash))
@@ -99,7 +97,7 @@ public class LoadUrlImag:MonoBehaviour
             }
             if (model.mCallBack != null)
             {
-                model.mCallBack(ssprite);
+                model.mCallBack(sprite);
             }
 
         }
@@ -113,17 +111,15 @@ public class LoadUrlImag:MonoBehaviour
     /// Writes the PNG to disk before the sprite is made, so the next run finds the file. On a network
     /// or HTTP error there is no file and no callback.
     /// </summary>
-    IEnumerator DownSprite(string mUrl, int pngNameHash, LoadModel model)
+    IEnumerator DownSprite(string url, int pngNameHash, LoadModel model)
     {
-        UnityWebRequest wr = new UnityWebRequest(mUrl);
-        DownloadHandlerTexture texD1 = new DownloadHandlerTexture(true);
-        wr.downloadHandler = texD1;
+        UnityWebRequest wr = new UnityWebRequest(url);
+        DownloadHandlerTexture textureHandler = new DownloadHandlerTexture(true);
+        wr.downloadHandler = textureHandler;
         yield return wr.SendWebRequest();
-        int width = 32;
-        int height = 32;
         if (!wr.isNetworkError && !wr.isHttpError)
         {
-            Texture2D tex = texD1.texture;
+            Texture2D tex = textureHandler.texture;
 
 
             //缓存
@@ -131,16 +127,16 @@ public class LoadUrlImag:MonoBehaviour
             File.WriteAllBytes(Application.persistentDataPath + "/" + pngNameHash + ".png", bytes);
 
 
-            var ssprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            var sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
-            model.sprite = ssprite;
+            model.sprite = sprite;
             if (!modelDIc.ContainsKey(pngNameHash))
             {
                 modelDIc.Add(pngNameHash, model);
             }
             if (model.mCallBack != null)
             {
-                model.mCallBack(ssprite);
+                model.mCallBack(sprite);
             }
         }
         wr.Dispose();

@@ -185,13 +185,11 @@ public class LuaWebMgr : SingletonCS<LuaWebMgr>
             }
             return;
         }
-        string data = Encoding.UTF8.GetString(result);
-        Debug.Log(" data " + data);
-        LuaReqData info = JsonUtility.FromJson<LuaReqData>(data);
+        Debug.Log(" data " + json);
+        LuaReqData info = JsonUtility.FromJson<LuaReqData>(json);
         // Only non-empty data is deciphered, keyed by the request id.
         if (!string.IsNullOrEmpty(info.data)) {
-            string newStr = EncryptDecipherTool.Decipher(id, info.data);
-            info.data = newStr;
+            info.data = EncryptDecipherTool.Decipher(id, info.data);
         }
         Debug.Log(" info " + info.data);
 

@@ -6,7 +6,7 @@ public class RainSound : MonoBehaviour
 {
     private AudioSource audioSource;
 
-    private bool volume;//音效开关
+    private bool soundOn;//音效开关
 
     // Start is called before the first frame update
     void Start()
@@ -17,7 +17,7 @@ public class RainSound : MonoBehaviour
     {
 
         // Any stored value other than "1" means sound off.
-        volume = PlayerPrefs.GetString("voluem", "1") == "1" ? true : false;
+        soundOn = PlayerPrefs.GetString("voluem", "1") == "1";
         audioSource = transform.GetComponent<AudioSource>();
         if (audioSource)
         {
@@ -31,7 +31,7 @@ public class RainSound : MonoBehaviour
     public IEnumerator DelayFuc(float delaySeconds)
     {
         yield return new WaitForSeconds(delaySeconds);
-        if (volume && audioSource)
+        if (soundOn && audioSource)
         {
             audioSource.enabled = true;
         }

@@ -21,15 +21,14 @@ public class TableMgr : SingletonCS<TableMgr>, PreloadInterFace
         m_LoadCount = ids.Length;
         foreach (TableID id in ids)
         {
-            TableID tableId = id;
-            ResourceManager.Load(AssetUtility.GetTableAsset(tableId.ToString()), obj =>
+            ResourceManager.Load(AssetUtility.GetTableAsset(id.ToString()), obj =>
             {
                 TextAsset textAsset = obj as TextAsset;
                 if (textAsset != null)
                 {
-                    TableDataBase table = (TableDataBase)JsonMapper.ToObject(textAsset.text, Type.GetType(tableId + "Serialize"));
+                    TableDataBase table = (TableDataBase)JsonMapper.ToObject(textAsset.text, Type.GetType(id + "Serialize"));
                     table.InitDataBase();
-                    m_Tables[tableId] = table;
+                    m_Tables[id] = table;
                 }
                 m_LoadCount--;
                 if (m_LoadCount <= 0)

@@ -39,8 +39,7 @@ public class UICustomTextGradient : BaseMeshEffect {
             UIVertex vertex = vertexList[i];
             // The ratio runs from 0 at the lowest vertex to 1 at the highest; with lowestY -10 and
             // highestY 30, a vertex at y 10 gets 0.5.
-            Color32 cc = CenterColor(bottomColor, topColor, (vertex.position.y - lowestY) / offsetY);
-            vertex.color = cc;
+            vertex.color = CenterColor(bottomColor, topColor, (vertex.position.y - lowestY) / offsetY);
             vh.SetUIVertex(vertex, i);
         }
     }
@@ -54,15 +53,15 @@ public class UICustomTextGradient : BaseMeshEffect {
 
         // The mix of the two colors is pinned at center; with center 0.25, a ratio of 0.125 lands
         // halfway between bottomColor and that mix.
-        Color32 dc = Color32.Lerp(bottomColor, topColor, 0.5f);
-        Color32 cc = tc;
+        Color32 centerColor = Color32.Lerp(bottomColor, topColor, 0.5f);
+        Color32 color;
         if (time < center) {
-            cc = Color32.Lerp(bottomColor, dc, (time) / (center));
+            color = Color32.Lerp(bottomColor, centerColor, time / center);
         } else {
-            cc = Color32.Lerp(dc, topColor, (time - center) / (1 - center));
+            color = Color32.Lerp(centerColor, topColor, (time - center) / (1 - center));
         }
 
-        return cc;
+        return color;
     }
 
     [Range(0, 1)]

@@ -10,7 +10,7 @@ public class XLuaMgr : SingletonCS<XLuaMgr>, PreloadInterFace
     private Dictionary<string, byte[]> m_CachedLuaScripts = new Dictionary<string, byte[]>();
     private LuaEnv mluaEnv;
     private LuaTable msgluaTable;
-    private LuaFunction mFirMsgFuc;
+    private LuaFunction mFireMsgFunc;
 
     private static bool isStart;
     #endregion
@@ -46,7 +46,7 @@ public class XLuaMgr : SingletonCS<XLuaMgr>, PreloadInterFace
 
         mluaEnv.DoString("require \"Common/entry\"", "chunk");
         msgluaTable = SingletonCS<XLuaMgr>.Instance.LuaEnv.Global.Get<LuaTable>("MessageManager");
-        mFirMsgFuc = msgluaTable.Get<LuaFunction>("FireMessage");
+        mFireMsgFunc = msgluaTable.Get<LuaFunction>("FireMessage");
         SingletonCS<LuaWebMgr>.Instance.Init();
 
     }
@@ -61,8 +61,7 @@ public class XLuaMgr : SingletonCS<XLuaMgr>, PreloadInterFace
             mluaEnv.Dispose();
         }
         mluaEnv = new LuaEnv();
-        LuaEnv.CustomLoader loader = CustomLoaderMethod;
-        mluaEnv.AddLoader(loader);
+        mluaEnv.AddLoader(CustomLoaderMethod);
     }
 
     public void LoadString(string str)
@@ -81,11 +80,11 @@ public class XLuaMgr : SingletonCS<XLuaMgr>, PreloadInterFace
         return ret;
     }
 
-    public void FirLuaMsg(string id, params object[] agrs)
+    public void FirLuaMsg(string id, params object[] args)
     {
-        if (mFirMsgFuc != null)
+        if (mFireMsgFunc != null)
         {
-            mFirMsgFuc.Call(id, agrs);
+            mFireMsgFunc.Call(id, args);
         }
     }
     #endregion
@@ -123,9 +122,9 @@ public class XLuaMgr : SingletonCS<XLuaMgr>, PreloadInterFace
 
     private void LoadLuaPathListComplete(object obj)
     {
-        var Alltxt = obj as TextAsset;
-        string[] path = Alltxt.text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
-        Debug.Log("-----------luaPaht:" + Alltxt.text);
+        var allText = obj as TextAsset;
+        string[] path = allText.text.Split(new string[] { "\r\n" }, StringSplitOptions.None);
+        Debug.Log("-----------luaPaht:" + allText.text);
         LoadCount = path.Length;
         string pathTmp = "";
         for (int i = 0; i < path.Length; i++)
