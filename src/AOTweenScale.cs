@@ -37,14 +37,14 @@ public class AOTweenScale : DoTweener
         IsStop = false;
         switch (style)
         {
-            case Style.Once: One(from, to); break;
+            case Style.Once: Once(from, to); break;
             case Style.Loop: Loop(from, to); break;
             case Style.Repeatedly: Repeatedly(from, to); break;
             case Style.PingPong: PingPong(from, to); break;
         }
     }
 
-    private void One(Vector3 from, Vector3 to)
+    private void Once(Vector3 from, Vector3 to)
     {
         myTransform.localScale = from;
         myTransform.DOScale(to, Time).OnComplete(() =>

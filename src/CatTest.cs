@@ -19,14 +19,14 @@ public class CatTest : MonoBehaviour
     public void OnShowTexture(RectTransform rect)
     {
         // 同uipivot功能
-        Vector3 v1 = RectTransformUtility.WorldToScreenPoint(Camera.main, rect.gameObject.transform.position);
-        CanvasScaler rt = GameObject.Find("Canvas").GetComponent<Canvas>().GetComponent<CanvasScaler>();
+        Vector3 screenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, rect.position);
+        CanvasScaler scaler = GameObject.Find("Canvas").GetComponent<Canvas>().GetComponent<CanvasScaler>();
         // Converts reference-resolution sizes to screen pixels using the width ratio. Example:
         // screen 1080 wide with reference 720 gives ratio 1.5, so a 200-wide rect with pivot 0.5
         // starts 150 pixels left of its pivot point.
-        float ratio = Screen.width / rt.referenceResolution.x;
-        float pointX = v1.x - rect.sizeDelta.x * rect.pivot.x * ratio;
-        float pointY = v1.y - rect.sizeDelta.y * rect.pivot.y * ratio;
+        float ratio = Screen.width / scaler.referenceResolution.x;
+        float pointX = screenPoint.x - rect.sizeDelta.x * rect.pivot.x * ratio;
+        float pointY = screenPoint.y - rect.sizeDelta.y * rect.pivot.y * ratio;
         targetRect = new Rect(pointX,pointY, rect.sizeDelta.x * ratio, rect.sizeDelta.y * ratio);
         Debug.Log(string.Format("x:{0}, y:{1}, width:{2}, height:{3}",targetRect.x, targetRect.y, targetRect.width,targetRect.height));
         StartCoroutine(UploadPNG());

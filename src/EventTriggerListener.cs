@@ -93,22 +93,22 @@ public class EventTriggerListener : EventTrigger, ICanvasRaycastFilter
             clickBreak = true;
             // Completing the running tweens first snaps the scale to its end value, so the bounce
             // starts from a settled size.
-            transform.gameObject.GetComponent<RectTransform>().DOKill(true);
+            GetComponent<RectTransform>().DOKill(true);
             if (m_rect == null) m_rect = GetComponent<RectTransform>();
-            Tweener tw = m_rect.DOScale(1.05f, 0.15f);
-            Tweener tw2 = m_rect.DOScale(1f, 0.15f);
+            Tweener scaleUp = m_rect.DOScale(1.05f, 0.15f);
+            Tweener scaleDown = m_rect.DOScale(1f, 0.15f);
             // The two tweens play back to back: up to 1.05, then back to 1, for 0.3 seconds in
             // all.
-            Sequence se = DOTween.Sequence();
-            se.Append(tw);
-            se.Append(tw2);
+            Sequence sequence = DOTween.Sequence();
+            sequence.Append(scaleUp);
+            sequence.Append(scaleDown);
             clickBreak = false;
             onOtherClick(gameObject);
         }
         if (onClick != null)
         {
             clickBreak = true;
-            transform.gameObject.GetComponent<RectTransform>().DOKill(true);
+            GetComponent<RectTransform>().DOKill(true);
             if (m_rect == null) m_rect = GetComponent<RectTransform>();
             // Same 0.3-second bounce, chained through OnComplete instead of a Sequence.
             m_rect.DOScale(1.05f, 0.15f).OnComplete(() =>

@@ -100,9 +100,9 @@ public class Segment
         this.angle = angle_;
         caculateB();
     }
-    public Segment(GameObject objectt, float len_, float angle_)
+    public Segment(GameObject go, float len_, float angle_)
     {
-        obj = objectt;
+        obj = go;
         a = new Vector2(obj.transform.localPosition.x, obj.transform.localPosition.y);
         this.len = len_;
         this.angle = angle_;

@@ -181,36 +181,36 @@ public class ResLoading : MonoBehaviour
     #region UI方法
     public void fSetLoadPro(float pro, string tip)
     {
-        GProgressBar progo = mainView.GetChild("progressbar").asProgress;
-        GTextField progoNum = mainView.GetChild("progressbarNum").asTextField;
+        GProgressBar progressBar = mainView.GetChild("progressbar").asProgress;
+        GTextField progressNum = mainView.GetChild("progressbarNum").asTextField;
         GTextField text = mainView.GetChild("text").asTextField;
-        GImage imgPlogo =  progo.GetChild("n6").asImage;
+        GImage progressImage =  progressBar.GetChild("n6").asImage;
         // While the Lua handler is present it draws the progress, and tip is ignored.
         if (mluaChangeProgress != null)
         {
             mluaChangeProgress.Call(pro);
-            progoNum.visible = true;
-            imgPlogo.visible = true;
+            progressNum.visible = true;
+            progressImage.visible = true;
             text.visible = false;
         }
         else
         {
             // pro is a fraction from 0 to 1. For example, 0.42 with max 100 gives a value of 42,
             // and "{0:P0}" shows about "42 %".
-            progo.value = progo.max * pro;
+            progressBar.value = progressBar.max * pro;
             // tip must not be null here. Only tips containing this marker show a percentage; any
             // other tip is shown as text.
             if (tip.IndexOf("正在加载资源") >= 0)
             {
-                progoNum.visible = true;
-                imgPlogo.visible = true;
+                progressNum.visible = true;
+                progressImage.visible = true;
                 text.visible = false;
-                progoNum.text = string.Format("{0:P0}", pro);
+                progressNum.text = string.Format("{0:P0}", pro);
             }
             else
             {
-                progoNum.visible = false;
-                imgPlogo.visible = false;
+                progressNum.visible = false;
+                progressImage.visible = false;
                 text.visible = true;
                 text.text = tip;
             }

@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class WindowManager : MonoBehaviour, PreloadInterFace
 {
-    private static Transform parentDic;
+    private static Transform uiRoot;
     //当前窗口
     private WindowBase m_currentWindow;
 
@@ -36,7 +36,7 @@ public class WindowManager : MonoBehaviour, PreloadInterFace
     private static Dictionary<string, object> WindowPrefabsInfo = new Dictionary<string, object>();
 
     //窗口Z值记录
-    private static int zOrderRocord = 0;
+    private static int zOrderRecord = 0;
     #endregion
 
     #region static prop
@@ -189,7 +189,7 @@ public class WindowManager : MonoBehaviour, PreloadInterFace
             m_self.m_windowGoList.Add(win);
         }
         win.gameObject.SetActive(true);
-        win.UiPanelScript.SetSortingOrder(zOrderRocord++, true);
+        win.UiPanelScript.SetSortingOrder(zOrderRecord++, true);
         // 调整窗口父子关系
         SetWindowParent(win);
 
@@ -202,7 +202,7 @@ public class WindowManager : MonoBehaviour, PreloadInterFace
             callback(win);
         }
 
-        window.transform.localPosition = new Vector3(0, 0, 0);
+        window.transform.localPosition = Vector3.zero;
         m_self.m_currentWindow = win;
         return win;
     }
@@ -235,7 +235,7 @@ public class WindowManager : MonoBehaviour, PreloadInterFace
             Transform child = this.transform.GetChild(i);
             if (child.name.Substring(0, 6).CompareTo("UIRoot") == 0)
             {
-                parentDic = child;
+                uiRoot = child;
                 break;
             }
         }
@@ -260,7 +260,7 @@ public class WindowManager : MonoBehaviour, PreloadInterFace
             Debug.Log("窗口不存在");
             return;
         }
-        window.CatchedTransform.SetParent(parentDic, false);
+        window.CatchedTransform.SetParent(uiRoot, false);
 
        
     }

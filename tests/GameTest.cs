@@ -28,7 +28,7 @@ public abstract class GameTest : IDisposable
             typeof(SingletonCS<>).MakeGenericType(type).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         }
         ((IDictionary)Static(typeof(WindowManager), "WindowPrefabsInfo")).Clear();
-        typeof(WindowManager).GetField("zOrderRocord", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        typeof(WindowManager).GetField("zOrderRecord", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         typeof(LuaTimerManager).GetField("isLuaReady", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         ResLoading.nTextureDic.Clear();
         ResLoading.texture_onLoad.Clear();

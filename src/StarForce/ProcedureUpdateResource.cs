@@ -111,10 +111,10 @@ namespace StarForce
 
                         updateGo = UnityEngine.Object.Instantiate(obj as GameObject);
                         updateGo.transform.SetParent(ResLoading.instance.transform);
-                        updateGo.GetComponent<RectTransform>().offsetMax = new Vector2(0, 0);
-                        updateGo.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
-                        updateGo.transform.localPosition = new Vector3(0, 0, 0);
-                        updateGo.transform.localScale = new Vector3(1, 1, 1);
+                        updateGo.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+                        updateGo.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+                        updateGo.transform.localPosition = Vector3.zero;
+                        updateGo.transform.localScale = Vector3.one;
                         var versionGo = updateGo.transform.Find("versionUpdate");
                         versionGo.gameObject.SetActive(false);
                         updateGo.transform.Find("restartUpdate").gameObject.SetActive(false);
@@ -201,7 +201,7 @@ namespace StarForce
             TimerManager.StartTimer(SendUrlStartCoroutine, 2, false);
         }
 
-        void RestartHiddeCancel()
+        void RestartHideCancel()
         {
             if (btnCancelTran)
             {
@@ -216,7 +216,7 @@ namespace StarForce
                 restartGo = ResLoading.instance.GetRestartGO();
            
             }
-            restartGo.transform.gameObject.SetActive(true);
+            restartGo.SetActive(true);
             restartTran = restartGo.transform.Find("restartUpdate");
             btnRestartTran = restartTran.Find("btnRestart");
             Button btnRestart = btnRestartTran.GetComponent<Button>();
@@ -235,7 +235,7 @@ namespace StarForce
                 btnCancel.onClick.RemoveAllListeners();
                 btnCancel.onClick.AddListener(() =>
                 {
-                    restartGo.transform.gameObject.SetActive(false);
+                    restartGo.SetActive(false);
                     LateSendUrlStartCoroutine();
                 });
               
