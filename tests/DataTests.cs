@@ -12,7 +12,6 @@ public class DataTests : GameTest
         return scene;
     }
 
-    // J9
     [Fact]
     public void WindowsLoadThenOpenReuseFindHideAndClose()
     {
@@ -50,7 +49,6 @@ public class DataTests : GameTest
         Assert.Contains("Error: 没有找到窗口路径 99", Logs);
     }
 
-    // J10
     [Fact]
     public void TablesFillAndPlayerDataRoundTripsOrStartsAfresh()
     {
@@ -73,7 +71,6 @@ public class DataTests : GameTest
         Assert.Equal(0, Player.data.version);
     }
 
-    // J11
     [Fact]
     public void ResourcesLoadAsSpritesAudioOrNull()
     {

@@ -34,7 +34,6 @@ public class LuaTests : GameTest
         File.WriteAllText(P(file), text);
     }
 
-    // J5
     [Fact]
     public void LoadingScreenWipesAStaleCacheAndHandsItsViewToLua()
     {
@@ -94,7 +93,6 @@ public class LuaTests : GameTest
         Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
     }
 
-    // J6
     [Fact]
     public void LuaRuntimeRunsTheListedEntryAndTakesMessagesAndCode()
     {
@@ -117,7 +115,6 @@ public class LuaTests : GameTest
         Assert.Contains("Error: 没有找到lua文件：Gone", Logs);
     }
 
-    // J7
     [Fact]
     public void WebMessagesGoOneAtATimeToTheServerAndReachLuaDeciphered()
     {
@@ -179,7 +176,6 @@ public class LuaTests : GameTest
         }
     }
 
-    // J8
     [Fact]
     public void LuaTimerReachesLuaEachFrameAfterInitAndLogsAMissingTable()
     {

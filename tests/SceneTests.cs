@@ -22,7 +22,6 @@ public class SceneTests : GameTest
         return c;
     }
 
-    // J18
     [Fact]
     public void EffectsFollowTheirTimers()
     {
@@ -53,7 +52,6 @@ public class SceneTests : GameTest
             && ik.segments[19].obj.transform.position == new Vector3(ik.segments[19].a.x, ik.segments[19].a.y, 0));
     }
 
-    // J19
     [Fact]
     public void GradientByHeightAndCatTestPngs()
     {
@@ -78,7 +76,6 @@ public class SceneTests : GameTest
         Single(Directory.GetFiles(Persistent + "/d", "*.png"));
     }
 
-    // J20
     [Fact]
     public void LoadsFromWebThenDiskThenMemory()
     {

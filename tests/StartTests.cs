@@ -2,7 +2,7 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-    // J1: package mode, through GameEntry joined as the start joins it.
+    // Package mode, through GameEntry joined as the start joins it.
     [Fact]
     public void PackageModePreloadsEverythingAndOpensTheFirstWindow()
     {

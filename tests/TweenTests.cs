@@ -14,7 +14,6 @@ public class TweenTests : GameTest
 
     private static T Add<T>() where T : Component => new GameObject().AddComponent<T>();
 
-    // J15
     [Fact]
     public void HelpersEndAndCallBackOnce()
     {
@@ -51,7 +50,6 @@ public class TweenTests : GameTest
         Equal(new Vector2(0, 8), r[11].anchoredPosition + r[12].anchoredPosition);
     }
 
-    // J16
     [Fact]
     public void ScaleStylesBigSmallAndKun()
     {
@@ -102,7 +100,6 @@ public class TweenTests : GameTest
         Equal(V, k[2].transform.position);
     }
 
-    // J17
     [Fact]
     public void ListenerBouncesAndForwards()
     {

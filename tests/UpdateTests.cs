@@ -43,7 +43,7 @@ public class UpdateTests : GameTest
         root.Find(path).GetComponent<Button>().onClick.Invoke();
     }
 
-    // J2: forced prompt; cancel and back; Update opens the download page off Android.
+    // Forced prompt; cancel and back; Update opens the download page off Android.
     [Fact]
     public void ForcedPromptCannotBeSkippedAndUpdateOpensTheDownloadUrl()
     {
@@ -62,7 +62,7 @@ public class UpdateTests : GameTest
         Assert.Contains("Log: Application.OpenURL https://example.com/game.apk", Logs);
     }
 
-    // J2 on Android: the apk is downloaded with progress, saved and handed to the installer.
+    // On Android the apk is downloaded with progress, saved and handed to the installer.
     [Fact]
     public void UpdateOnAndroidDownloadsTheApkAndInstallsIt()
     {
@@ -102,7 +102,7 @@ public class UpdateTests : GameTest
         Assert.Equal(expected == "optional", Run(() => ProcedureUpdateResource.m_UpdateAllComplete, expected == "optional" ? 10f : 0.5f));
     }
 
-    // J3: the optional prompt's cancel checks and downloads resources. A file failing all its tries keeps the
+    // The optional prompt's cancel checks and downloads resources. A file failing all its tries keeps the
     // game on the restart dialog; its retry downloads what is left, then the preload reads the downloaded table.
     [Fact]
     public void ResourceUpdateDownloadsFilesAndPreloadUsesThem()
@@ -137,7 +137,7 @@ public class UpdateTests : GameTest
         Assert.Equal(7, DataManager.Instance.levelTableData.Single().Id);
     }
 
-    // J4: the CDN is down: retries every 2 s; restart dialog at the 5th (with cancel) and 10th failure.
+    // The CDN is down: retries every 2 s; restart dialog at the 5th (with cancel) and 10th failure.
     [Fact]
     public void UnreachableCdnRetriesThenOffersRestart()
     {

@@ -9,7 +9,6 @@ using ZXing;
 
 public class UtilityTests : GameTest
 {
-    // J12
     [Fact]
     public void CiphersHashesAndClonesMatchTheirCounterparts()
     {
@@ -30,7 +29,6 @@ public class UtilityTests : GameTest
         Assert.True(copy != data && copy.version == 3);
     }
 
-    // J13
     [Fact]
     public void QrTextureDecodesToTheUrlAndEmptyUrlIsBlank()
     {
@@ -46,7 +44,6 @@ public class UtilityTests : GameTest
         Assert.All(GameUtility.CreatQr("", 50, 40).nativeTexture.GetPixels32(), p => Assert.Equal(255, p.r));
     }
 
-    // J14
     [Fact]
     public void HelpersFindRandomizePlayAndReachTheDevice()
     {
